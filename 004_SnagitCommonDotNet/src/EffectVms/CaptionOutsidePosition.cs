@@ -1,0 +1,16 @@
+using CodeGeneration;
+
+namespace SnagitCommonDotNet.EffectVms
+{
+    /// <summary>
+    /// The member order defines the values exchanged through generated interop code.
+    /// </summary>
+    [GenerateInteropDataObject]
+    public enum CaptionOutsidePosition
+    {
+        Left,
+        Right,
+        Top,
+        Bottom
+    }
+}

@@ -1,0 +1,283 @@
+using SnagitCommonDotNet.Utilities;
+using SnagitCommonDotNet.Outputs.Utilities;
+using SnagitCommonDotNetRes;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Input;
+
+using ObsaDex.ExtensibilityFramework.Outputs;
+using Microsoft.WindowsAPICodePack.Taskbar;
+using ObsaDex.Win32;
+
+namespace SnagitCommonDotNet.Outputs
+{
+	public sealed class Outputter : IOutputter, IOutputListener, IDisposable
+	{
+		private readonly IOutputController _controller;
+		private readonly IToaster _toaster;
+
+		private readonly SharingStateViewModel _sharingState;
+		private readonly ShareHistory.IShareHistory _shareHistory;
+
+		private readonly object _forceFileCleanupLock = new object();
+		private bool _forceFileCleanup = false;
+
+		public Outputter(
+			IOutputController controller,
+			SharingStateViewModel sharingState,
+			ShareHistory.IShareHistory shareHistory,
+			IToaster toaster
+			)
+		{
+			_controller = controller;
+
+			_sharingState = sharingState;
+			_shareHistory = shareHistory;
+			_toaster = toaster;
+		}
+
+		CancellationTokenSource _cancelTokenForOutput;
+
+		public async Task OutputAsync(ObsaDexOutput output, DocumentInfo docInfo)
+		{
+			// These two outputs need preparation first; if it fails the share stops before any
+			// progress state is touched.
+			if (output.Id == "{672CDBDB-0270-4eb9-83EC-216377522D21}" && !_controller.PrepareScreencast())
+			{
+				return;
+			}
+			else if (output.Id == "{094AE5CB-62E5-4845-8ED6-617D9FE893DD}" && !_controller.PrepareRelay())
+			{
+				return;
+			}
+
+			var fileInfo = GetFileMetadata(docInfo);
+			var icon = ObsaDexOutputUtils.GetIconForOutput(output);
+			_sharingState.ActiveOutputIcon = icon;
+			// Must run before TryOutput because it creates the cancellation token source passed to
+			// the output.
+			StartOutputProgress(output.CanReportProgress, output.CanCancel);
+			_controller.TrackOutput(output.Id);
+
+			OutputResultInfo result = new OutputResultInfo();
+
+			switch (output.ThreadingMode)
+			{
+				case OutputThreadingMode.SameThread:
+					// Runs on the caller's thread, which is blocked until the output returns.
+					result = (output.TryOutput(new List<FileMetadata> { fileInfo }, this, _cancelTokenForOutput.Token)).FirstOrDefault();
+					break;
+
+				case OutputThreadingMode.NewThread:
+					// The output gets its own STA thread, which allows COM and UI work, and the
+					// caller waits on a pool task so the UI thread stays free.
+					var thread = new Thread(() =>
+					{
+						result = (output.TryOutput(new List<FileMetadata> { fileInfo }, this, _cancelTokenForOutput.Token)).FirstOrDefault();
+					});
+
+					thread.SetApartmentState(ApartmentState.STA);
+					thread.Start();
+
+					await Task.Factory.StartNew(() => thread.Join());
+					break;
+
+				case OutputThreadingMode.AsyncCall:
+					result = (await output.TryOutputAsync(new List<FileMetadata> { fileInfo }, this, _cancelTokenForOutput.Token))
+						.FirstOrDefault();
+					break;
+
+				// An unknown mode leaves the default result, so nothing is reported but cleanup
+				// still runs.
+				default:
+					break;
+			}
+
+			// The lock matches ForceCleanupAfterOutput, which an output may call from its own
+			// thread; the flag resets only when a file is actually deleted.
+			lock (_forceFileCleanupLock)
+			{
+				// Clean up local file after intial output action
+				if ((docInfo.ShouldCleanupFile || _forceFileCleanup) && File.Exists(docInfo.FilePath))
+				{
+					FileUtils.FileDeleteIgnoreError(docInfo.FilePath);
+					_forceFileCleanup = false;
+				}
+			}
+
+			// Handle OutputResult
+			if (result.Result == OutputResult.Success)
+			{
+				if (result.ClipboardData != null)
+				{
+					// Copies the data so it stays on the clipboard after exit, retrying because
+					// another process may hold the clipboard.
+					System.Windows.Forms.Clipboard.SetDataObject(result.ClipboardData, copy: true, retryTimes: 2, retryDelay: 200);
+				}
+
+				if (!string.IsNullOrEmpty(result.OutputLocation))
+				{
+					_shareHistory.AddShareEvent(
+						input: docInfo.DocumentName,
+						outputName: output.Name,
+						outputLocationLabel: result.OutputLocation,
+						thumbnail: docInfo.ThumbnailHandle);
+				}
+
+				if (!string.IsNullOrEmpty(result.Message))
+				{
+					_toaster.ShowToaster(
+						title: output.Name,
+						message: result.Message,
+						annotationIcon: icon,
+						destination: result.OutputLocation,
+						outputDestinationAction: result.OpenOutputDestinationAction);
+				}
+			}
+			else if (result.Result == OutputResult.Failure)
+			{
+				if (!string.IsNullOrEmpty(result.Message))
+				{
+					MessageBox.Show(result.Message, Resources.IDS_ERROR_TITLE);
+				}
+			}
+
+			// Cleanup thumbnail
+			if (docInfo.ThumbnailHandle != IntPtr.Zero)
+			{
+				// The thumbnail GDI handle is owned here and freed after history has used it,
+				// whatever the result.
+				GDI32.DeleteObject(docInfo.ThumbnailHandle);
+			}
+
+			FinishOutputProgress();
+		}
+
+		/// <summary>
+		/// Lets an output ask for the temporary file to be deleted even when the document did not
+		/// request it.
+		/// </summary>
+		public void ForceCleanupAfterOutput()
+		{
+			lock (_forceFileCleanupLock)
+			{
+				_forceFileCleanup = true;
+			}
+		}
+
+		public void CancelOutput()
+		{
+			// Cancels only while a cancellable share is running, so a late click has no effect.
+			if (_sharingState.CanCancelOutput && _sharingState.OutputInProgress)
+			{
+				_cancelTokenForOutput?.Cancel();
+			}
+		}
+
+		/// <summary>
+		/// Later checks override earlier ones: a file flagged as both image and video becomes video
+		/// metadata. If no flag is set the result is null.
+		/// </summary>
+		private static FileMetadata GetFileMetadata(DocumentInfo docInfo)
+		{
+			FileMetadata fileInfo = null;
+			if (docInfo.IsImage)
+			{
+				fileInfo = new ImageMetadata(
+					fileLocation: docInfo.FilePath,
+					fileSize: docInfo.FileSize,
+					dimensions: docInfo.Dimensions,
+					fileFormat: FileFormatUtils.GetFileFormatFromExtension(Path.GetExtension(docInfo.FilePath)));
+			}
+
+			// Note that IsAnimatedGif is parsed before IsVideo to prevent video conversations between the 2 formats
+			if (docInfo.IsAnimatedGif)
+			{
+				fileInfo = new AnimatedGifMetadata(
+					fileLocation: docInfo.FilePath,
+					fileSize: docInfo.FileSize,
+					dimensions: docInfo.Dimensions);
+			}
+
+			if (docInfo.IsVideo)
+			{
+				fileInfo = new VideoMetadata(
+					fileLocation: docInfo.FilePath,
+					duration: TimeSpan.FromSeconds(docInfo.DurationInSeconds),
+					fileSize: docInfo.FileSize,
+					dimensions: docInfo.Dimensions,
+					fileFormat: FileFormat.Mp4);
+			}
+
+			return fileInfo;
+		}
+
+		/// <summary>
+		/// set up the progress indicator, if used
+		/// </summary>
+		/// <param name="bIsContinuous">true when the progress percentage will be incremented</param>
+		/// <param name="bCanCancel"></param>
+		private void StartOutputProgress(bool bIsContinuous, bool bCanCancel)
+		{
+			// A new token source per share; the previous one is not disposed here.
+			_cancelTokenForOutput = new CancellationTokenSource();
+			_sharingState.ProgressIsIndeterminate = !bIsContinuous;
+			_sharingState.CanCancelOutput = bCanCancel;
+
+			_sharingState.OutputProgress = 0;
+			_sharingState.OutputInProgress = true;
+
+			if (TaskbarManager.IsPlatformSupported)
+			{
+				TaskbarManager.Instance.SetProgressState(
+					bIsContinuous ? TaskbarProgressBarState.Normal : TaskbarProgressBarState.Indeterminate);
+			}
+
+			// Makes commands re-check CanExecute now that a share is running.
+			CommandManager.InvalidateRequerySuggested();
+		}
+
+		// Report the progress so the TaskBar item can reflect progress and the ViewModel is updated for the UI.
+		public void ReportOutputProgress(int progress, int fileIdx)
+		{
+			// Ignores reports after the share finished so a late callback cannot move the taskbar
+			// bar.
+			if (!_sharingState.OutputInProgress)
+			{
+				return;
+			}
+
+			_sharingState.OutputProgress = progress;
+
+			if (TaskbarManager.IsPlatformSupported)
+			{
+				// Progress is read as a percentage, 0 to 100.
+				TaskbarManager.Instance.SetProgressValue(progress, 100);
+			}
+		}
+
+		// Set the progress to be completed and cleanup.
+		private void FinishOutputProgress()
+		{
+			// Runs on every path that reached progress start, including failure and cancellation.
+			_sharingState.OutputInProgress = false;
+
+			if (TaskbarManager.IsPlatformSupported)
+			{
+				TaskbarManager.Instance.SetProgressState(TaskbarProgressBarState.NoProgress);
+			}
+
+			CommandManager.InvalidateRequerySuggested();
+		}
+
+		public void Dispose()
+		{
+			_cancelTokenForOutput?.Dispose();
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System.IO;
+using System.Windows.Interop;
+using System.Windows.Media.Imaging;
+using TechSmith.DependencyInjection.Dependency;
+using TechSmith.ExtensibilityFramework.Outputs;
+using SnagitCommonDotNet.Utilities;
+using Icon = System.Drawing.Icon;
+
+namespace SnagitCommonDotNet.Outputs.Utilities
+{
+    internal static class TechSmithOutputUtils
+    {
+        public static BitmapSource GetIconForOutput(TechSmithOutput output)
+        {
+            if (output != null)
+            {
+                var iconLocation = GetIconLocationForOutput(output.Id);
+                if (File.Exists(iconLocation))
+                {
+                    return Imaging.CreateBitmapSourceFromHIcon(Icon.ExtractAssociatedIcon(iconLocation).Handle,
+                        new System.Windows.Int32Rect(), BitmapSizeOptions.FromEmptyOptions());
+                }
+            }
+            return null;
+        }
+
+        public static string GetIconLocationForOutput(string outputId)
+        {
+            var paths = DependencyContainer.Resolve<ISnagitPaths>();
+            return Path.Combine(paths.OutputInstallDirectory, outputId, "Icon.ico");
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Runtime.ExceptionServices;
+using SnagitCommonDotNet.Utilities;
+
+public class ManagedAppUtilsControllerBase : IAppUtilsController
+{
+    /// <summary>
+    /// Native pointer held without GC tracking. Disposal releases it.
+    /// </summary>
+    unsafe protected GeneratedClasses.IAppUtilsController* m_pIAppUtilsController;
+}
+
+public partial class ManagedAppUtilsController : ManagedAppUtilsControllerBase, System.IDisposable
+{
+    private void ReleaseOnFinalize()
+    {
+        ReleaseNativeController();
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected virtual void Dispose(bool A_0) 
+    {
+    #region HandleDisposeFast
+
+        if(A_0)
+        {
+            ReleaseNativeController();
+        }
+        else
+        {
+            ReleaseNativeController();
+        }
+    #endregion HandleDisposeFast
+    }
+
+    public void Dispose() 
+    {
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+    }
+}

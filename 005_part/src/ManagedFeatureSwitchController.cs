@@ -1,0 +1,42 @@
+using System;
+using System.Runtime.ExceptionServices;
+using SnagitCommonDotNet.FeatureSwitch;
+
+public class ManagedFeatureSwitchControllerBase : IFeatureSwitchController
+{
+    /// <summary>
+    /// Native interface pointer. The garbage collector does not free what it points to.
+    /// </summary>
+    unsafe protected GeneratedClasses.IFeatureSwitchController* m_pIFeatureSwitchController;
+}
+
+public partial class ManagedFeatureSwitchController : ManagedFeatureSwitchControllerBase, System.IDisposable
+{
+    private void ReleaseOnFinalize()
+    {
+        ReleaseNativeController();
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected virtual void Dispose(bool A_0) 
+    {
+    #region HandleDisposeFast
+
+        // Both branches call ReleaseNativeController, so true and false for A_0 behave alike.
+        if(A_0)
+        {
+            ReleaseNativeController();
+        }
+        else
+        {
+            ReleaseNativeController();
+        }
+    #endregion HandleDisposeFast
+    }
+
+    public void Dispose() 
+    {
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+    }
+}

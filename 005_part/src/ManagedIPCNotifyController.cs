@@ -1,0 +1,42 @@
+using System;
+using System.Runtime.ExceptionServices;
+using SnagitCommonDotNet.Utilities;
+
+public class ManagedIPCNotifyControllerBase : IIPCNotifyController
+{
+    /// <summary>
+    /// Unmanaged pointer. The GC does not free it, so disposal must release it.
+    /// </summary>
+    unsafe protected GeneratedClasses.IIPCNotifyController* m_pIIPCNotifyController;
+}
+
+public partial class ManagedIPCNotifyController : ManagedIPCNotifyControllerBase, System.IDisposable
+{
+    private void ReleaseOnFinalize()
+    {
+        ReleaseNativeController();
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected virtual void Dispose(bool A_0) 
+    {
+    #region HandleDisposeFast
+
+        // A_0 does not change the outcome: the native interface is released on either path.
+        if(A_0)
+        {
+            ReleaseNativeController();
+        }
+        else
+        {
+            ReleaseNativeController();
+        }
+    #endregion HandleDisposeFast
+    }
+
+    public void Dispose() 
+    {
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Runtime.ExceptionServices;
+using SnagitCommonDotNet.Outputs;
+
+public class ManagedImportControllerBase : IImportController
+{
+    /// <summary>
+    /// Raw pointer to the native import interface, which the GC does not track.
+    /// </summary>
+    unsafe protected GeneratedClasses.IImportController* m_pIImportController;
+}
+
+public partial class ManagedImportController : ManagedImportControllerBase, System.IDisposable
+{
+    private void ReleaseOnFinalize()
+    {
+        ReleaseNativeController();
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected virtual void Dispose(bool A_0) 
+    {
+    #region HandleDisposeFast
+
+        if(A_0)
+        {
+            ReleaseNativeController();
+        }
+        else
+        {
+            ReleaseNativeController();
+        }
+    #endregion HandleDisposeFast
+    }
+
+    public void Dispose() 
+    {
+        // Dispose(true) releases the native interface. SuppressFinalize then keeps the finalizer
+        // from running.
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Runtime.ExceptionServices;
+using SnagitCommonDotNet.ProgramOutput;
+
+public class ManagedProgramOutputManagerControllerBase : IProgramOutputManagerController
+{
+    /// <summary>
+    /// Unmanaged pointer outside GC tracking. Releasing it is this wrapper's job.
+    /// </summary>
+    unsafe protected GeneratedClasses.IProgramOutputManagerController* m_pIProgramOutputManagerController;
+}
+
+public partial class ManagedProgramOutputManagerController : ManagedProgramOutputManagerControllerBase, System.IDisposable
+{
+    private void ReleaseOnFinalize()
+    {
+        ReleaseNativeController();
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected virtual void Dispose(bool A_0) 
+    {
+    #region HandleDisposeFast
+
+        if(A_0)
+        {
+            ReleaseNativeController();
+        }
+        else
+        {
+            ReleaseNativeController();
+        }
+    #endregion HandleDisposeFast
+    }
+
+    public void Dispose() 
+    {
+        // Runs the true path, then SuppressFinalize stops the finalizer from running for this
+        // object.
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+    }
+}

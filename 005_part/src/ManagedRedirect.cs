@@ -1,0 +1,42 @@
+using System;
+using System.Runtime.ExceptionServices;
+using SnagitCommonDotNet.Utilities;
+
+public class ManagedRedirectBase : IRedirect
+{
+    /// <summary>
+    /// Native interface pointer the GC does not manage. Subclasses release it.
+    /// </summary>
+    unsafe protected GeneratedClasses.IRedirect* m_pIRedirect;
+}
+
+public partial class ManagedRedirect : ManagedRedirectBase, System.IDisposable
+{
+    private void ReleaseOnFinalize()
+    {
+        ReleaseNativeController();
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected virtual void Dispose(bool A_0) 
+    {
+    #region HandleDisposeFast
+
+        if(A_0)
+        {
+            ReleaseNativeController();
+        }
+        else
+        {
+            ReleaseNativeController();
+        }
+    #endregion HandleDisposeFast
+    }
+
+    public void Dispose() 
+    {
+        // Release first, then suppress finalization so the GC skips this object's finalizer.
+        Dispose(true);
+        System.GC.SuppressFinalize(this);
+    }
+}
