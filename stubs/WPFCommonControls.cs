@@ -1,6 +1,13 @@
-// Stand-in for the vendor's WPFCommonControls library: the rectangle view model and the
-// virtual-screen finder (over WinForms Screen, so it runs under Mono).
+// Stand-in for the vendor's WPFCommonControls library: the rectangle view model, the
+// virtual-screen finder (over WinForms Screen, so it runs under Mono), the theme switcher and the
+// UI-culture helper.
+using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using System.Windows;
 using System.Windows.Forms;
 using Point = System.Windows.Point;
 using Rect = System.Windows.Rect;
@@ -48,6 +55,55 @@ namespace WPFCommonControls.VirtualScreen
         {
             var bounds = Screen.FromPoint(new System.Drawing.Point((int)ptScreen.X, (int)ptScreen.Y)).Bounds;
             return new Rect(bounds.X, bounds.Y, bounds.Width, bounds.Height);
+        }
+    }
+}
+
+namespace WPFCommonControls.Themes
+{
+    /// <summary>
+    /// Loads a dictionary whose merged dictionaries are the themes, and puts the current theme in
+    /// the application's resources.
+    /// </summary>
+    public class ApplicationThemeSwitcher
+    {
+        private ResourceDictionary _currentTheme;
+
+        public static ApplicationThemeSwitcher Instance { get; } = new ApplicationThemeSwitcher();
+
+        /// <summary>True when WPF runs inside a native host.</summary>
+        public bool IsWPFEmbedded { get; set; }
+
+        public IList<ResourceDictionary> AvailableThemes { get; private set; } = new List<ResourceDictionary>();
+
+        public void Load(Uri themes)
+        {
+            AvailableThemes = ((ResourceDictionary)System.Windows.Application.LoadComponent(themes)).MergedDictionaries.ToList();
+        }
+
+        public ResourceDictionary CurrentTheme
+        {
+            get { return _currentTheme; }
+            set
+            {
+                var resources = System.Windows.Application.Current.Resources.MergedDictionaries;
+                resources.Remove(_currentTheme);
+                resources.Add(value);
+                _currentTheme = value;
+            }
+        }
+    }
+}
+
+namespace WPFCommonControls.Utilities
+{
+    public static class LangHelper
+    {
+        public static void SetUiCulture(string languageCode)
+        {
+            var culture = CultureInfo.GetCultureInfo(languageCode);
+            Thread.CurrentThread.CurrentUICulture = culture;
+            CultureInfo.DefaultThreadCurrentUICulture = culture;
         }
     }
 }

@@ -1,6 +1,6 @@
 using SnagitCommonDotNet.About;
 
-public class ManagedAboutDialogControllerBase : IAboutDialogController
+public partial class ManagedAboutDialogControllerBase : IAboutDialogController
 {
     /// <summary>
     /// Raw native pointer. The GC does not track or free it.

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using SnagitCommonDotNet.Utilities;
 
-public class ManagedAppUtilsControllerBase : IAppUtilsController
+public partial class ManagedAppUtilsControllerBase : IAppUtilsController
 {
     /// <summary>
     /// Native pointer held without GC tracking. Disposal releases it.

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using SnagitCommonDotNet.FeatureSwitch;
 
-public class ManagedFeatureSwitchControllerBase : IFeatureSwitchController
+public partial class ManagedFeatureSwitchControllerBase : IFeatureSwitchController
 {
     /// <summary>
     /// Native interface pointer. The garbage collector does not free what it points to.

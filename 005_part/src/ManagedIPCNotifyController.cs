@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using SnagitCommonDotNet.Utilities;
 
-public class ManagedIPCNotifyControllerBase : IIPCNotifyController
+public partial class ManagedIPCNotifyControllerBase : IIPCNotifyController
 {
     /// <summary>
     /// Unmanaged pointer. The GC does not free it, so disposal must release it.

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using SnagitCommonDotNet.FeatureSwitch;
 
-public class ManagedIdentityControllerBase : IIdentityController
+public partial class ManagedIdentityControllerBase : IIdentityController
 {
     /// <summary>
     /// Raw pointer to the native identity interface. It is released explicitly rather than by the

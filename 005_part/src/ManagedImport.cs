@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using SnagitCommonDotNet.Outputs;
 
-public class ManagedImportControllerBase : IImportController
+public partial class ManagedImportControllerBase : IImportController
 {
     /// <summary>
     /// Raw pointer to the native import interface, which the GC does not track.

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using SnagitCommonDotNet.Outputs;
 
-public class ManagedOutputControllerBase : IOutputController
+public partial class ManagedOutputControllerBase : IOutputController
 {
     /// <summary>
     /// Unmanaged output interface pointer. It lives outside the GC, so disposal releases it.

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using SnagitCommonDotNet.Outputs;
 
-public class ManagedBuiltInOutputHandlerBase : IBuiltInOutputHandler
+public partial class ManagedBuiltInOutputHandlerBase : IBuiltInOutputHandler
 {
     /// <summary>
     /// Native handler pointer outside GC tracking, so it must be released explicitly.

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using SnagitCommonDotNet.ProgramOutput;
 
-public class ManagedProgramOutputManagerControllerBase : IProgramOutputManagerController
+public partial class ManagedProgramOutputManagerControllerBase : IProgramOutputManagerController
 {
     /// <summary>
     /// Unmanaged pointer outside GC tracking. Releasing it is this wrapper's job.

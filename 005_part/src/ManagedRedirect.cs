@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using SnagitCommonDotNet.Utilities;
 
-public class ManagedRedirectBase : IRedirect
+public partial class ManagedRedirectBase : IRedirect
 {
     /// <summary>
     /// Native interface pointer the GC does not manage. Subclasses release it.

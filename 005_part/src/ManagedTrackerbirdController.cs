@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using SnagitCommonDotNet.Trackerbird;
 
-public class ManagedTrackerbirdControllerBase : ITrackerbirdController
+public partial class ManagedTrackerbirdControllerBase : ITrackerbirdController
 {
     /// <summary>
     /// Raw native pointer. The GC does not track it, so it must be released explicitly.

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
-using TechSmith.DependencyInjection.Dependency;
+using static ObsaDex.DependencyInjection.Dependency;
 
 namespace SnagitCommonDotNet.Outputs
 {

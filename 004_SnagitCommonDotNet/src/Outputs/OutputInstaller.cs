@@ -1,4 +1,3 @@
-using Microsoft.Practices.ObjectBuilder2;
 using SnagitCommonDotNet.Outputs.Dialogs;
 using SnagitCommonDotNet.Outputs.Resolver;
 using SnagitCommonDotNet.Outputs.Utilities;
@@ -13,7 +12,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Xml;
-using TechSmith.ExtensibilityFramework.Composition;
+using ObsaDex.ExtensibilityFramework.Composition;
 using Resources = SnagitCommonDotNetRes.Resources;
 
 namespace SnagitCommonDotNet.Outputs
@@ -211,7 +210,7 @@ namespace SnagitCommonDotNet.Outputs
         {
             UtilityMethods.CallOnUIThread(() =>
             {
-                var dialog = new OutputInstalledDialog(_featureProvider.GetModules<TechSmith.ExtensibilityFramework.Outputs.TechSmithOutput>().FirstOrDefault(x => x.Id == outputId), true);
+                var dialog = new OutputInstalledDialog(_featureProvider.GetModules<ObsaDex.ExtensibilityFramework.Outputs.ObsaDexOutput>().FirstOrDefault(x => x.Id == outputId), true);
                 bool? result = dialog.ShowDialog(_parentHandleProvider.Handle);
                 if (result == true)
                 {
@@ -368,7 +367,7 @@ namespace SnagitCommonDotNet.Outputs
 
         public bool UninstallOutput(string id, bool showUI)
         {
-            var output = _featureProvider.GetModules<TechSmith.ExtensibilityFramework.Outputs.TechSmithOutput>()?
+            var output = _featureProvider.GetModules<ObsaDex.ExtensibilityFramework.Outputs.ObsaDexOutput>()?
                                          .FirstOrDefault(x => x.Id == id);
             string outputInstallFolder = Path.Combine(_snagitPaths.OutputInstallDirectory, id);
             if (output != null)
@@ -456,7 +455,7 @@ namespace SnagitCommonDotNet.Outputs
                 if (pendingFiles.Length > 0)
                 {
                     // remove the "[pending]" file, and move the whole directory to the output install location
-                    pendingFiles.ForEach(x => x.Delete());
+                    Array.ForEach(pendingFiles, x => x.Delete());
                     string outputInstallDir = Path.Combine(_snagitPaths.OutputInstallDirectory, pendingInstallDir.Name);
                     _directory.DeleteIfExists(outputInstallDir);
                     pendingInstallDir.MoveTo(outputInstallDir);

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Input;
-using TechSmith.ExtensibilityFramework.Outputs;
+using ObsaDex.ExtensibilityFramework.Outputs;
 using WPFCommonViewModel.Command;
 
 namespace SnagitCommonDotNet.Outputs

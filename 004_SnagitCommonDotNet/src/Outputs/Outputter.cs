@@ -16,9 +16,10 @@ using ObsaDex.Win32;
 
 namespace SnagitCommonDotNet.Outputs
 {
-	public sealed class Outputter : IOutputter, IOutputListener, IDisposable
+	public sealed class Outputter : IOutputter, IOutputterInterop, IOutputListener, IDisposable
 	{
 		private readonly IOutputController _controller;
+		private readonly ObsaDex.ExtensibilityFramework.Composition.IFeatureProvider _featureProvider;
 		private readonly IToaster _toaster;
 
 		private readonly SharingStateViewModel _sharingState;
@@ -31,10 +32,12 @@ namespace SnagitCommonDotNet.Outputs
 			IOutputController controller,
 			SharingStateViewModel sharingState,
 			ShareHistory.IShareHistory shareHistory,
-			IToaster toaster
+			IToaster toaster,
+			ObsaDex.ExtensibilityFramework.Composition.IFeatureProvider featureProvider
 			)
 		{
 			_controller = controller;
+			_featureProvider = featureProvider;
 
 			_sharingState = sharingState;
 			_shareHistory = shareHistory;
@@ -42,6 +45,18 @@ namespace SnagitCommonDotNet.Outputs
 		}
 
 		CancellationTokenSource _cancelTokenForOutput;
+
+		/// <summary>
+		/// The host starts a share by the output's id; an id no installed output has does nothing.
+		/// </summary>
+		async void IOutputterInterop.OutputAsync(string id, DocumentInfo docInfo)
+		{
+			var output = _featureProvider.GetModules<ObsaDexOutput>().FirstOrDefault(x => x.Id == id);
+			if (output != null)
+			{
+				await OutputAsync(output, docInfo);
+			}
+		}
 
 		public async Task OutputAsync(ObsaDexOutput output, DocumentInfo docInfo)
 		{
@@ -123,20 +138,20 @@ namespace SnagitCommonDotNet.Outputs
 				if (!string.IsNullOrEmpty(result.OutputLocation))
 				{
 					_shareHistory.AddShareEvent(
-						input: docInfo.DocumentName,
-						outputName: output.Name,
-						outputLocationLabel: result.OutputLocation,
-						thumbnail: docInfo.ThumbnailHandle);
+						documentName: docInfo.DocumentName,
+						destinationName: output.Name,
+						destinationLink: result.OutputLocation,
+						documentHBitmap: docInfo.ThumbnailHandle);
 				}
 
 				if (!string.IsNullOrEmpty(result.Message))
 				{
 					_toaster.ShowToaster(
 						title: output.Name,
-						message: result.Message,
-						annotationIcon: icon,
-						destination: result.OutputLocation,
-						outputDestinationAction: result.OpenOutputDestinationAction);
+						body: result.Message,
+						icon: icon,
+						clipboardStr: result.OutputLocation,
+						viewOutputAction: result.OpenOutputDestinationAction);
 				}
 			}
 			else if (result.Result == OutputResult.Failure)

@@ -8,7 +8,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using WPFCommonViewModel.Command;
 using WPFCommonViewModel.ViewModel;
-using ObsaDex.DependencyInjection.Dependency;
+using static ObsaDex.DependencyInjection.Dependency;
 using System.Collections.ObjectModel;
 
 namespace SnagitCommonDotNet.Utilities

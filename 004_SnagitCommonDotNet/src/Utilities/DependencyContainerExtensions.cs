@@ -1,4 +1,6 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using ObsaDex.DependencyInjection;
 
 namespace SnagitCommonDotNet.Utilities
@@ -15,7 +17,7 @@ namespace SnagitCommonDotNet.Utilities
 
         public static IUnityContainer RegisterType<TFrom, TTo>(
           this IDependencyContainer container,
-          LifetimeManager lifetimeManager,
+          ITypeLifetimeManager lifetimeManager,
           params InjectionMember[] injectionMembers)
           where TTo : TFrom
         {
@@ -29,7 +31,7 @@ namespace SnagitCommonDotNet.Utilities
 
         public static IUnityContainer RegisterType<T>(
           this IDependencyContainer container,
-          LifetimeManager lifetimeManager = null,
+          ITypeLifetimeManager lifetimeManager = null,
           params InjectionMember[] injectionMembers)
         {
             // With no lifetime given, every resolve creates a new instance.

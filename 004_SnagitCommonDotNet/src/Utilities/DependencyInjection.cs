@@ -28,40 +28,42 @@ namespace SnagitCommonDotNet.Utilities
         {
             // ContainerControlledLifetimeManager makes one shared instance per container for the
             // registered type.
-            container.RegisterType<ProgramOutputManager, ProgramOutputManager>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<ProgramOutputManager, ProgramOutputManager>(new Unity.Lifetime.ContainerControlledLifetimeManager());
 
-            container.RegisterType<IAboutDialog, AboutDialogViewModel>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<IAboutDialog, AboutDialogViewModel>(new Unity.Lifetime.ContainerControlledLifetimeManager());
 
             // The concrete type is registered as a singleton first so the interface mappings below
             // resolve to that one instance instead of new transient copies.
-            container.RegisterType<OutputManager>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<OutputManager>(new Unity.Lifetime.ContainerControlledLifetimeManager());
 
             // These two interfaces carry no lifetime of their own; they map onto the OutputManager
             // registration above and share its instance.
             container.RegisterType<IOutputManager, OutputManager>();
             container.RegisterType<IOutputManagerInterop, OutputManager>();
 
-            container.RegisterType<IFeatureResolver, FeatureResolver>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<IFeatureResolver, FeatureResolver>(new Unity.Lifetime.ContainerControlledLifetimeManager());
 
             container.RegisterType<IOutputUpdater, OutputUpdater>();
 
             container.RegisterType<IOutputDownloader, OutputDownloader>();
 
-            container.RegisterType<IOutputter, Outputter>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<Outputter>(new Unity.Lifetime.ContainerControlledLifetimeManager());
+            container.RegisterType<IOutputter, Outputter>();
+            container.RegisterType<IOutputterInterop, Outputter>();
 
-            container.RegisterType<ParentHandleProvider>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<ParentHandleProvider>(new Unity.Lifetime.ContainerControlledLifetimeManager());
 
             // The same pattern applies here and to the installer, sharing state, toaster and share
             // history: one singleton concrete registration, then interface mappings that reuse it.
-            container.RegisterType<OutputContext>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<OutputContext>(new Unity.Lifetime.ContainerControlledLifetimeManager());
             container.RegisterType<IOutputContext, OutputContext>();
 
-            container.RegisterType<OutputInstaller>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<OutputInstaller>(new Unity.Lifetime.ContainerControlledLifetimeManager());
             container.RegisterType<IOutputInstaller, OutputInstaller>();
             container.RegisterType<IOutputInstallerInterop, OutputInstaller>();
             container.RegisterType<ILegacyOutputReader, LegacyOutputReader>();
 
-            container.RegisterType<SharingStateViewModel>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<SharingStateViewModel>(new Unity.Lifetime.ContainerControlledLifetimeManager());
             container.RegisterType<ISharingStateInterop, SharingStateViewModel>();
 
             // The instance is created immediately and registered as is, so every resolve returns
@@ -70,20 +72,20 @@ namespace SnagitCommonDotNet.Utilities
 
             container.RegisterType<IFeatureSwitch, InteropManager>();
 
-            container.RegisterType<DotNetToaster>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<DotNetToaster>(new Unity.Lifetime.ContainerControlledLifetimeManager());
             container.RegisterType<IToaster, DotNetToaster>();
             container.RegisterType<IToasterInterop, DotNetToaster>();
 
-            container.RegisterType<DotNetShareHistory>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<DotNetShareHistory>(new Unity.Lifetime.ContainerControlledLifetimeManager());
             container.RegisterType<IShareHistory, DotNetShareHistory>();
             container.RegisterType<IShareHistoryInterop, DotNetShareHistory>();
 
             container.RegisterType<IDirectory, SafeDirectory>();
             // A singleton keeps path lookups cheap; SnagitPaths reads the registry on each
             // property access, so caching the instance does not freeze those values.
-            container.RegisterType<ISnagitPaths, SnagitPaths>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<ISnagitPaths, SnagitPaths>(new Unity.Lifetime.ContainerControlledLifetimeManager());
 
-            container.RegisterType<IFeatureProvider, FeatureProvider>(new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+            container.RegisterType<IFeatureProvider, FeatureProvider>(new Unity.Lifetime.ContainerControlledLifetimeManager());
 
             container.RegisterType<IOutputIdProvider, OutputIdProvider>();
             container.RegisterType<IFileAccessor, FileAccessor>();

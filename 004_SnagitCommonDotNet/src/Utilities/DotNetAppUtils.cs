@@ -5,7 +5,7 @@ using System.Windows;
 using WPFCommonControls;
 using WPFCommonControls.Themes;
 using System.Windows.Media;
-using ObsaDex.DependencyInjection.Dependency;
+using static ObsaDex.DependencyInjection.Dependency;
 
 namespace SnagitCommonDotNet.Utilities
 {

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,7 +69,7 @@ namespace SnagitCommonDotNet.Utilities
 
         public object Resolve(Type t, string name)
         {
-            return UnityContainer.Resolve(t, name);
+            return ((IUnityContainer)UnityContainer).Resolve(t, name);
         }
 
         public IEnumerable<object> ResolveAll(Type t)

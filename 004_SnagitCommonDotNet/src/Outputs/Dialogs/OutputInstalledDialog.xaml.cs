@@ -1,15 +1,15 @@
 using System.Windows;
 using System.Windows.Media.Imaging;
 using SnagitCommonDotNet.Outputs.Utilities;
-using TechSmith.ExtensibilityFramework.Outputs;
+using ObsaDex.ExtensibilityFramework.Outputs;
 
 namespace SnagitCommonDotNet.Outputs.Dialogs
 {
     public partial class OutputInstalledDialog
     {
-        public BitmapSource OutputIcon => TechSmithOutputUtils.GetIconForOutput((TechSmithOutput)DataContext);
+        public BitmapSource OutputIcon => ObsaDexOutputUtils.GetIconForOutput((ObsaDexOutput)DataContext);
 
-        public OutputInstalledDialog(TechSmithOutput output, bool promptForRestart)
+        public OutputInstalledDialog(ObsaDexOutput output, bool promptForRestart)
         {
             DataContext = output;
             InitializeComponent();

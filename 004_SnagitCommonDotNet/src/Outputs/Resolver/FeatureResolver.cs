@@ -2,31 +2,31 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using TechSmith.ExtensibilityFramework;
-using TechSmith.ExtensibilityFramework.Composition;
-using TechSmith.ExtensibilityFramework.Outputs;
-using TechSmith.ExtensibilityFramework.Outputs.Import;
+using ObsaDex.ExtensibilityFramework;
+using ObsaDex.ExtensibilityFramework.Composition;
+using ObsaDex.ExtensibilityFramework.Outputs;
+using ObsaDex.ExtensibilityFramework.Outputs.Import;
 
 namespace SnagitCommonDotNet.Outputs.Resolver
 {
     public class OutputsResolvedEventArgs : EventArgs
     {
-        public OutputsResolvedEventArgs(List<TechSmithOutput> outputs)
+        public OutputsResolvedEventArgs(List<ObsaDexOutput> outputs)
         {
             Outputs = outputs;
         }
 
-        public List<TechSmithOutput> Outputs { get; }
+        public List<ObsaDexOutput> Outputs { get; }
     }
 
     public class ImportsResolvedEventArgs : EventArgs
     {
-        public ImportsResolvedEventArgs(List<TechSmithImport> imports)
+        public ImportsResolvedEventArgs(List<ObsaDexImport> imports)
         {
             Imports = imports;
         }
 
-        public List<TechSmithImport> Imports { get; }
+        public List<ObsaDexImport> Imports { get; }
     }
 
     internal class FeatureResolver : IFeatureResolver, IAppContextProvider
@@ -63,13 +63,13 @@ namespace SnagitCommonDotNet.Outputs.Resolver
                 _featureProvider.AddFeatures(resolvedFeatures);
             }
 
-            var outputs = resolvedFeatures.OfType<TechSmithOutput>().ToList();
+            var outputs = resolvedFeatures.OfType<ObsaDexOutput>().ToList();
             if (outputs.Any())
             {
                 OutputsResolved?.Invoke(this, new OutputsResolvedEventArgs(outputs));
             }
 
-            var imports = resolvedFeatures.OfType<TechSmithImport>().ToList();
+            var imports = resolvedFeatures.OfType<ObsaDexImport>().ToList();
             if (imports.Any())
             {
                 ImportsResolved?.Invoke(this, new ImportsResolvedEventArgs(imports));

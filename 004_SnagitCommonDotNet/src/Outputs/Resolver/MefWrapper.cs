@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
-using TechSmith.ExtensibilityFramework;
-using TechSmith.ExtensibilityFramework.Composition;
+using ObsaDex.ExtensibilityFramework;
+using ObsaDex.ExtensibilityFramework.Composition;
 
 namespace SnagitCommonDotNet.Outputs.Resolver
 {

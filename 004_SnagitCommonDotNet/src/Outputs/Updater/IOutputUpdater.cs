@@ -1,11 +1,12 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace SnagitCommonDotNet.Outputs.Updater
 {
 	public interface IOutputUpdater
 	{
-		void CheckForOutputUpdatesAsync(IEnumerable<IOutputUpdateInfo> outputs);
-		void UpdateOutputAsync(IOutputUpdateInfo output);
+		Task CheckForOutputUpdatesAsync(IEnumerable<IOutputUpdateInfo> outputs);
+		Task UpdateOutputAsync(IOutputUpdateInfo output);
 		bool CanUpdateOutputs();
 	}
 }

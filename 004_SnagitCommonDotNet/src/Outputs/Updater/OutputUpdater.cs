@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using SnagitCommonDotNet.Outputs.Utilities;
 using SnagitCommonDotNet.Registry;
@@ -25,13 +26,13 @@ namespace SnagitCommonDotNet.Outputs.Updater
             _appUtils = appUtils;
             _downloader = downloader;
         }
-        public async void CheckForOutputUpdatesAsync(IEnumerable<IOutputUpdateInfo> outputs)
+        public async Task CheckForOutputUpdatesAsync(IEnumerable<IOutputUpdateInfo> outputs)
         {
             var manifest = await _downloader.DownloadOutputManifestXmlAsync();
             UpdateOutputUpdateInfo(manifest, outputs);
         }
 
-        public async void UpdateOutputAsync(IOutputUpdateInfo output)
+        public async Task UpdateOutputAsync(IOutputUpdateInfo output)
         {
             if (!CanUpdateOutputs())
             {

@@ -1,8 +1,8 @@
 using System;
 using System.IO;
 using Mono.Cecil;
-using TechSmith.ExtensibilityFramework;
-using TechSmith.ExtensibilityFramework.Outputs;
+using ObsaDex.ExtensibilityFramework;
+using ObsaDex.ExtensibilityFramework.Outputs;
 
 namespace SnagitCommonDotNet.Outputs.Utilities
 {
@@ -63,7 +63,7 @@ namespace SnagitCommonDotNet.Outputs.Utilities
                     var customTypes = module.GetTypes();
                     foreach (var customType in customTypes)
                     {
-                        if (customType != null && customType.BaseType?.Name == typeof(TechSmithOutput).Name)
+                        if (customType != null && customType.BaseType?.Name == typeof(ObsaDexOutput).Name)
                         {
                             return dll;
                         }

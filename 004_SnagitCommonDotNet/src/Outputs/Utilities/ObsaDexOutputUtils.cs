@@ -1,16 +1,16 @@
 using System.IO;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
-using TechSmith.DependencyInjection.Dependency;
-using TechSmith.ExtensibilityFramework.Outputs;
+using static ObsaDex.DependencyInjection.Dependency;
+using ObsaDex.ExtensibilityFramework.Outputs;
 using SnagitCommonDotNet.Utilities;
 using Icon = System.Drawing.Icon;
 
 namespace SnagitCommonDotNet.Outputs.Utilities
 {
-    internal static class TechSmithOutputUtils
+    internal static class ObsaDexOutputUtils
     {
-        public static BitmapSource GetIconForOutput(TechSmithOutput output)
+        public static BitmapSource GetIconForOutput(ObsaDexOutput output)
         {
             if (output != null)
             {

@@ -1,0 +1,7 @@
+using System.Windows;
+
+// The default styles of this library's controls are in Themes/Generic.xaml.
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
+
+// The tests drive the internal services (installer, readers, resolver) directly.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
