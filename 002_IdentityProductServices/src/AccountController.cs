@@ -67,7 +67,7 @@ namespace Identity.Product.Services
         public void SignInAsync()
         {
             // A sign-in started through this facade always shows its window.
-            _impl.SignInAsync(showingWindow: true);
+            _impl.SignInAsync(welcome: true);
         }
 
         public void RefreshSignInAsync()

@@ -9,7 +9,7 @@ namespace Identity.Product.Services.Impl
     using System.Threading;
     using System.Threading.Tasks;
     using RestSharp.Contrib;
-    using TechSmith.Logging;
+    using ObsaDex.Logging;
     using Identity.Product.Services.Impl.ServerAccess;
     using Identity.Product.Services.Interfaces;
     using Identity.Product.Services.Model;
@@ -23,6 +23,7 @@ namespace Identity.Product.Services.Impl
     using WebUtil;
     using WebUtil.Interfaces;
     using NeverTranslateNS;
+    using Authorization = WebUtil.Authorization;
 
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
     internal sealed class AccountControllerImpl : IAccountController, IContentProvider, IProductAction, IAuthorizationCallback
@@ -94,7 +95,7 @@ namespace Identity.Product.Services.Impl
             Settings.Server = server;
             // The server selection is stored in a static setting before any server access is
             // built.
-            _server = serverAccess ?? new TechSmithServer(_product.Credentials);
+            _server = serverAccess ?? new ObsaDexServer(_product.Credentials);
             // When not allowing key polling, don't start key conveyer
             _keyConveyer = _product.AllowKeyPolling ? keyConveyer ?? KeyConveyer.Factory.GetKeyConveyer(_product, _profile) : null;
             _keyPollingMonitor = new KeyPollingMonitor();
@@ -779,7 +780,7 @@ namespace Identity.Product.Services.Impl
             var validVersionKeys = keys.Where(k => k.IsCounterfeitKey == false);
             foreach (var key in validVersionKeys)
             {
-                if (Helpers.MajorVersionGtEq(key.ProductVersion, _product.Version)) // My version is X or higher.
+                if (Services.Helpers.MajorVersionGtEq(key.ProductVersion, _product.Version)) // My version is X or higher.
                 {
                     validKeys.Add(key); // Key unlocks my version, user may use this key.
                 }

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using NeverTranslateNS;
-using TechSmith.Logging;
+using ObsaDex.Logging;
 
 namespace Identity.Product.Services.Impl
 {

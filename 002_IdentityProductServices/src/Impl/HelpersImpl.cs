@@ -6,7 +6,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Identity.Product.Services.Model;
 using NeverTranslateNS;
-using TechSmith.Logging;
+using ObsaDex.Logging;
 namespace Identity.Product.Services.Impl
 {
     internal static class HelpersImpl
@@ -119,7 +119,7 @@ namespace Identity.Product.Services.Impl
         /// Keeps only the last five characters; "ABC" gives "xxxxx-xxxxx-xxxxx-xxABC". A null key
         /// throws.
         /// </summary>
-        public static string MaskedKey(string key)
+        public static string MaskedKey(this string key)
         {
             if (key.Length == 0)
                 return string.Empty;

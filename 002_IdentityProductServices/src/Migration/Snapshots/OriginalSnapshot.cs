@@ -46,7 +46,7 @@ namespace Identity.Product.Services.Migration.Snapshots
 
             // The old layout kept TechSmithId and IsActivated at the root; the current model keeps
             // them on Token.
-            profile.Token.TechSmithId = cachedData.TechSmithId;
+            profile.Token.ObsaDexId = cachedData.TechSmithId;
             profile.Token.IsActivated = cachedData.IsActivated;
             profile.HasAccount = cachedData.HasAccount;
 

@@ -1,0 +1,142 @@
+// Stand-ins for the identity services' servers, compiled into 002 (they name its types). The
+// sign-in service is not rebuilt: ObsaDexServer works in this process, issuing tokens for the
+// codes and tokens it is given and answering with the local user's account. The licence-key
+// service always refuses: it has no keys and registers nothing.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Identity.Product.Services.Interfaces;
+using Identity.Product.Services.Model;
+
+namespace Identity.Product.Services.Impl.ServerAccess
+{
+    /// <summary>
+    /// Which server the services talk to; set before any server access is made.
+    /// </summary>
+    public static class Settings
+    {
+        public static AccountController.ServerEnum Server { get; set; }
+    }
+
+    internal class ObsaDexServer : IServerAccess
+    {
+        private const int ExpiresIn = 3600;
+        private static readonly ConcurrentDictionary<string, Token> SignInTokens = new ConcurrentDictionary<string, Token>();
+        private static readonly ConcurrentDictionary<string, bool> RefreshTokens = new ConcurrentDictionary<string, bool>();
+        private readonly OAuth2Credentials _credentials;
+
+        public ObsaDexServer(OAuth2Credentials credentials)
+        {
+            _credentials = credentials;
+        }
+
+        public bool Available() => true;
+
+        private static Token Issue()
+        {
+            var token = new Token
+            {
+                AccessToken = Guid.NewGuid().ToString("N"),
+                RefreshToken = Guid.NewGuid().ToString("N"),
+                CreationTime = DateTime.Now,
+                ExpiresIn = ExpiresIn,
+                TokenType = "bearer",
+                Scope = Settings.Server.ToString(),
+                ObsaDexId = Environment.UserName,
+                IsActivated = true,
+            };
+            RefreshTokens[token.RefreshToken] = true;
+            return token;
+        }
+
+        private static Token Refresh(Token token)
+        {
+            if (string.IsNullOrEmpty(token?.RefreshToken) || !RefreshTokens.TryRemove(token.RefreshToken, out _))
+                throw new UnauthorizedAccessException("The refresh token was not issued here.");
+            return Issue();
+        }
+
+        public void GetAccessToken(UserProfile profile)
+        {
+            if (profile.RefreshableToken)
+                profile.Token.MemberwiseCopy(Refresh(profile.Token));
+        }
+
+        public string GetSignInToken(UserProfile profile)
+        {
+            GetAccessToken(profile);
+            var signInToken = Guid.NewGuid().ToString("N");
+            SignInTokens[signInToken] = Issue();
+            return signInToken;
+        }
+
+        public Token GetFullAccessTokenFromSignInToken(string signInToken)
+        {
+            if (signInToken == null || !SignInTokens.TryRemove(signInToken, out var token))
+                throw new UnauthorizedAccessException("The sign-in token was not issued here.");
+            return token;
+        }
+
+        public Task<Token> GetTokenAsync(UserProfile profile)
+        {
+            return Task.Run(() => Refresh(profile.Token));
+        }
+
+        public Task<Token> GetTokenAsync(string authorizationCode, Uri redirectUri)
+        {
+            return Task.Run(() =>
+            {
+                if (string.IsNullOrEmpty(authorizationCode) || redirectUri == null || string.IsNullOrEmpty(_credentials?.ClientIdentifier))
+                    throw new UnauthorizedAccessException("An authorization code, its redirect URI and a client are needed.");
+                return Issue();
+            });
+        }
+
+        /// <summary>
+        /// The account of the person signed in to this computer.
+        /// </summary>
+        public Task<User> GetUserAsync(UserProfile profile)
+        {
+            return Task.Run(() =>
+            {
+                if (!profile.IsSignedIn)
+                    throw new UnauthorizedAccessException("Not signed in.");
+                return new User
+                {
+                    ProfileName = Environment.UserName,
+                    DisplayName = Environment.UserName,
+                    EmailAddress = Environment.UserName + "@" + Environment.MachineName,
+                    ProfilePictureUrl = string.Empty,
+                };
+            });
+        }
+    }
+
+    internal class KeyConveyer : IKeyConveyer
+    {
+        public static class Factory
+        {
+            public static IKeyConveyer GetKeyConveyer(ProductData product, UserProfile profile)
+            {
+                return new KeyConveyer();
+            }
+        }
+
+        /// <summary>
+        /// No keys: the licence-key service is not here.
+        /// </summary>
+        public Task<List<License>> RetrieveKeysAsync()
+        {
+            return Task.FromResult(new List<License>());
+        }
+
+        public void SendKey()
+        {
+        }
+
+        public void DeleteKey()
+        {
+        }
+    }
+}
