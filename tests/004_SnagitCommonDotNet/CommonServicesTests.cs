@@ -102,11 +102,11 @@ namespace Tests.SnagitCommonDotNet
             using (var host = new CommonTestHost())
             {
                 Assert.True(host.Registry.GetValue(BoolItem.AllowOutputManager));
-                Assert.False(host.Registry.GetValue(BoolItem.LectoraMode));
-                Assert.False(RegistryConfig.GetValue(BoolItem.DefaultOutputsInstalled));
+                Assert.False(host.Registry.GetValue(BoolItem.NoRegistrationDialogSupport));
                 RegistryConfig.SetValue(BoolItem.DefaultOutputsInstalled, true);
                 Assert.True(host.Registry.GetValue(BoolItem.DefaultOutputsInstalled));
-                RegistryConfig.SetValue(BoolItem.DefaultOutputsInstalled, false);
+                host.Registry.SetValue(BoolItem.DefaultOutputsInstalled, false);
+                Assert.False(RegistryConfig.GetValue(BoolItem.DefaultOutputsInstalled));
             }
         }
 
