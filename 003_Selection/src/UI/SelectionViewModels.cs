@@ -155,7 +155,10 @@ namespace Selection.UI
         }
     }
 
-    public class SelectionDraggingRegionViewModel : SelectionViewModelBase
+    /// <summary>
+    /// What the two region drags share: the anchor, the rect dragged so far, and the aspect lock.
+    /// </summary>
+    public class DraggingRegionViewModelBase : SelectionViewModelBase
     {
         private Point _selectionAnchorPoint;
         private RectangleViewModel _selectionArea;
@@ -166,8 +169,6 @@ namespace Selection.UI
         public ICommand FinishRegionSelectionCommand { get; set; }
         public ICommand CancelRegionSelectionCommand { get; set; }
         public ICommand UpdateRegionLockingAspectRatioCommand { get; set; }
-
-        public GuidelinesViewModel Guidelines { get; } = new GuidelinesViewModel();
 
         public Point SelectionAnchorPoint
         {
@@ -192,6 +193,11 @@ namespace Selection.UI
             get { return _regionLockingAspectRatio; }
             set { SetProperty(ref _regionLockingAspectRatio, value); }
         }
+    }
+
+    public class SelectionDraggingRegionViewModel : DraggingRegionViewModelBase
+    {
+        public GuidelinesViewModel Guidelines { get; } = new GuidelinesViewModel();
     }
 
     public class SelectionFixedRegionViewModel : SelectionViewModelBase
@@ -247,47 +253,15 @@ namespace Selection.UI
         }
     }
 
-    public class SelectionMultiDraggingRegionViewModel : SelectionViewModelBase
+    public class SelectionMultiDraggingRegionViewModel : DraggingRegionViewModelBase
     {
-        private Point _selectionAnchorPoint;
-        private RectangleViewModel _selectionArea;
-        private RectangleViewModel _selectionAreaInPixels;
         private List<Rect> _selectionAreas;
-        private AspectRatio _regionLockingAspectRatio;
 
-        public ICommand UpdateSelectionAreaCommand { get; set; }
-        public ICommand FinishRegionSelectionCommand { get; set; }
-        public ICommand CancelRegionSelectionCommand { get; set; }
-        public ICommand UpdateRegionLockingAspectRatioCommand { get; set; }
-
-        public Point SelectionAnchorPoint
-        {
-            get { return _selectionAnchorPoint; }
-            set { SetProperty(ref _selectionAnchorPoint, value); }
-        }
-
-        public RectangleViewModel SelectionArea
-        {
-            get { return _selectionArea; }
-            set { SetProperty(ref _selectionArea, value); }
-        }
-
-        public RectangleViewModel SelectionAreaInPixels
-        {
-            get { return _selectionAreaInPixels; }
-            set { SetProperty(ref _selectionAreaInPixels, value); }
-        }
-
+        /// <summary>The areas chosen before this drag, in window coordinates.</summary>
         public List<Rect> SelectionAreas
         {
             get { return _selectionAreas; }
             set { SetProperty(ref _selectionAreas, value); }
-        }
-
-        public AspectRatio RegionLockingAspectRatio
-        {
-            get { return _regionLockingAspectRatio; }
-            set { SetProperty(ref _regionLockingAspectRatio, value); }
         }
     }
 }

@@ -143,7 +143,7 @@ namespace Selection.UI
                 case SelectionAutodetectRegionViewModel autodetect:
                     Execute(autodetect.UpdateSelectionAreaForWindowAtPointCommand, pt);
                     break;
-                case SelectionDraggingRegionViewModel dragging:
+                case DraggingRegionViewModelBase dragging:
                     Execute(dragging.UpdateSelectionAreaCommand, pt);
                     break;
                 case SelectionFixedRegionViewModel fixedRegion:
@@ -151,9 +151,6 @@ namespace Selection.UI
                     break;
                 case SelectionFreehandDraggingRegionViewModel freehand:
                     Execute(freehand.UpdateSelectionAreaCommand, pt);
-                    break;
-                case SelectionMultiDraggingRegionViewModel multi:
-                    Execute(multi.UpdateSelectionAreaCommand, pt);
                     break;
             }
         }
@@ -194,14 +191,11 @@ namespace Selection.UI
                 case SelectionFixedRegionViewModel fixedRegion:
                     Execute(fixedRegion.FinishRegionSelectionCommand);
                     break;
-                case SelectionDraggingRegionViewModel dragging:
+                case DraggingRegionViewModelBase dragging:
                     Execute(dragging.FinishRegionSelectionCommand);
                     break;
                 case SelectionFreehandDraggingRegionViewModel freehand:
                     Execute(freehand.FinishRegionSelectionCommand);
-                    break;
-                case SelectionMultiDraggingRegionViewModel multi:
-                    Execute(multi.FinishRegionSelectionCommand);
                     break;
             }
         }
@@ -230,18 +224,7 @@ namespace Selection.UI
             return ctrl && shift ? AspectRatio.SixteenToNine : ctrl ? AspectRatio.FourToThree : shift ? AspectRatio.OneToOne : AspectRatio.Off;
         }
 
-        private ICommand AspectRatioCommand
-        {
-            get
-            {
-                switch (DataContext)
-                {
-                    case SelectionDraggingRegionViewModel dragging: return dragging.UpdateRegionLockingAspectRatioCommand;
-                    case SelectionMultiDraggingRegionViewModel multi: return multi.UpdateRegionLockingAspectRatioCommand;
-                    default: return null;
-                }
-            }
-        }
+        private ICommand AspectRatioCommand => (DataContext as DraggingRegionViewModelBase)?.UpdateRegionLockingAspectRatioCommand;
 
         private ICommand CancelCommand
         {
@@ -250,12 +233,11 @@ namespace Selection.UI
                 switch (DataContext)
                 {
                     case SelectionAutodetectRegionViewModel autodetect: return autodetect.CancelSelectionCommand;
-                    case SelectionDraggingRegionViewModel dragging: return dragging.CancelRegionSelectionCommand;
+                    case DraggingRegionViewModelBase dragging: return dragging.CancelRegionSelectionCommand;
                     case SelectionFixedRegionViewModel fixedRegion: return fixedRegion.CancelRegionSelectionCommand;
                     case SelectionFreehandRegionViewModel freehand: return freehand.CancelSelectionCommand;
                     case SelectionFreehandDraggingRegionViewModel freehandDragging: return freehandDragging.CancelRegionSelectionCommand;
                     case SelectionMultiRegionViewModel multi: return multi.CancelSelectionCommand;
-                    case SelectionMultiDraggingRegionViewModel multiDragging: return multiDragging.CancelRegionSelectionCommand;
                     default: return null;
                 }
             }
