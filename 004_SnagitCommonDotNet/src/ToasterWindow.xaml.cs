@@ -19,7 +19,7 @@ namespace SnagitCommonDotNet
             Title = title;
             TitleText.Text = title;
             BodyText.Text = body;
-            Icon.Source = icon;
+            IconImage.Source = icon;
             _clipboardStr = clipboardStr;
             _viewOutputAction = viewOutputAction;
             CopyButton.Visibility = string.IsNullOrEmpty(clipboardStr) ? Visibility.Collapsed : Visibility.Visible;
