@@ -156,18 +156,25 @@ namespace Selection.UI
     }
 
     /// <summary>
+    /// What the states that follow the mouse share: update at the cursor, finish, cancel.
+    /// </summary>
+    public class RegionViewModelBase : SelectionViewModelBase
+    {
+        public ICommand UpdateSelectionAreaCommand { get; set; }
+        public ICommand FinishRegionSelectionCommand { get; set; }
+        public ICommand CancelRegionSelectionCommand { get; set; }
+    }
+
+    /// <summary>
     /// What the two region drags share: the anchor, the rect dragged so far, and the aspect lock.
     /// </summary>
-    public class DraggingRegionViewModelBase : SelectionViewModelBase
+    public class DraggingRegionViewModelBase : RegionViewModelBase
     {
         private Point _selectionAnchorPoint;
         private RectangleViewModel _selectionArea;
         private RectangleViewModel _selectionAreaInPixels;
         private AspectRatio _regionLockingAspectRatio;
 
-        public ICommand UpdateSelectionAreaCommand { get; set; }
-        public ICommand FinishRegionSelectionCommand { get; set; }
-        public ICommand CancelRegionSelectionCommand { get; set; }
         public ICommand UpdateRegionLockingAspectRatioCommand { get; set; }
 
         public Point SelectionAnchorPoint
@@ -200,13 +207,10 @@ namespace Selection.UI
         public GuidelinesViewModel Guidelines { get; } = new GuidelinesViewModel();
     }
 
-    public class SelectionFixedRegionViewModel : SelectionViewModelBase
+    public class SelectionFixedRegionViewModel : RegionViewModelBase
     {
         private RectangleViewModel _selectionArea;
 
-        public ICommand UpdateSelectionAreaCommand { get; set; }
-        public ICommand FinishRegionSelectionCommand { get; set; }
-        public ICommand CancelRegionSelectionCommand { get; set; }
 
         public RectangleViewModel SelectionArea
         {
@@ -221,13 +225,10 @@ namespace Selection.UI
         public ICommand CancelSelectionCommand { get; set; }
     }
 
-    public class SelectionFreehandDraggingRegionViewModel : SelectionViewModelBase
+    public class SelectionFreehandDraggingRegionViewModel : RegionViewModelBase
     {
         private PointCollection _selectionPoints;
 
-        public ICommand UpdateSelectionAreaCommand { get; set; }
-        public ICommand FinishRegionSelectionCommand { get; set; }
-        public ICommand CancelRegionSelectionCommand { get; set; }
 
         public PointCollection SelectionPoints
         {

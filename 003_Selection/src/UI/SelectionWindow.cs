@@ -143,14 +143,8 @@ namespace Selection.UI
                 case SelectionAutodetectRegionViewModel autodetect:
                     Execute(autodetect.UpdateSelectionAreaForWindowAtPointCommand, pt);
                     break;
-                case DraggingRegionViewModelBase dragging:
-                    Execute(dragging.UpdateSelectionAreaCommand, pt);
-                    break;
-                case SelectionFixedRegionViewModel fixedRegion:
-                    Execute(fixedRegion.UpdateSelectionAreaCommand, pt);
-                    break;
-                case SelectionFreehandDraggingRegionViewModel freehand:
-                    Execute(freehand.UpdateSelectionAreaCommand, pt);
+                case RegionViewModelBase region:
+                    Execute(region.UpdateSelectionAreaCommand, pt);
                     break;
             }
         }
@@ -188,14 +182,8 @@ namespace Selection.UI
                 case SelectionAutodetectRegionViewModel autodetect when !_dragging:
                     Execute(autodetect.FinishSelectWindowCommand);
                     break;
-                case SelectionFixedRegionViewModel fixedRegion:
-                    Execute(fixedRegion.FinishRegionSelectionCommand);
-                    break;
-                case DraggingRegionViewModelBase dragging:
-                    Execute(dragging.FinishRegionSelectionCommand);
-                    break;
-                case SelectionFreehandDraggingRegionViewModel freehand:
-                    Execute(freehand.FinishRegionSelectionCommand);
+                case RegionViewModelBase region:
+                    Execute(region.FinishRegionSelectionCommand);
                     break;
             }
         }
@@ -233,10 +221,8 @@ namespace Selection.UI
                 switch (DataContext)
                 {
                     case SelectionAutodetectRegionViewModel autodetect: return autodetect.CancelSelectionCommand;
-                    case DraggingRegionViewModelBase dragging: return dragging.CancelRegionSelectionCommand;
-                    case SelectionFixedRegionViewModel fixedRegion: return fixedRegion.CancelRegionSelectionCommand;
+                    case RegionViewModelBase region: return region.CancelRegionSelectionCommand;
                     case SelectionFreehandRegionViewModel freehand: return freehand.CancelSelectionCommand;
-                    case SelectionFreehandDraggingRegionViewModel freehandDragging: return freehandDragging.CancelRegionSelectionCommand;
                     case SelectionMultiRegionViewModel multi: return multi.CancelSelectionCommand;
                     default: return null;
                 }
