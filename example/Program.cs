@@ -80,7 +80,8 @@ namespace Example
 
             Console.WriteLine("Region selection");
             var screenFinder = new ScreenFinder();
-            var selection = new RegionSelectionProvider(new SelectionWindowFactory(screenFinder), new SelectionWindowSettings(), screenFinder, new WindowFinder());
+            var selection = new RegionSelectionProvider(new SelectionWindowFactory(screenFinder), new SelectionWindowSettings { IsScrollingSelectionAllowed = true },
+                screenFinder, new WindowFinder(), new ObjectFinder(), new ScrollDetector());
             var selectionEnded = new DispatcherFrame();
             selection.SelectionCompleted += (sender, e) => { Console.WriteLine($"selected {e.SelectionRect} of window {e.WindowHandle}"); selectionEnded.Continue = false; };
             selection.SelectionCanceled += (sender, e) => { Console.WriteLine("selection canceled"); selectionEnded.Continue = false; };

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using Selection;
 using Selection.State;
 using Selection.UI;
@@ -17,38 +18,57 @@ namespace Tests.Selection
     {
         private static DragThresholdEventArgs Drag(double x, double y) => new DragThresholdEventArgs(new Point(x, y), new[] { new Point(x, y) });
 
+        /// <summary>A panel at the form's top right whose content of the given size scrolls.</summary>
+        private static void AddScrollingPanel(Form form, int contentWidth, int contentHeight)
+        {
+            var panel = new Panel { Bounds = new Rectangle(200, 0, 200, 150), AutoScroll = true };
+            form.Controls.Add(panel);
+            panel.Controls.Add(new Panel { Bounds = new Rectangle(0, 0, contentWidth, contentHeight) });
+            Application.DoEvents();
+        }
+
         [Fact]
-        public void AutodetectHighlightsTheWindowUnderTheCursorAndAClickSelectsIt()
+        public void AutodetectHighlightsTheToolStripItemOrWindowUnderTheCursorAndAClickSelectsIt()
         {
             using (var windows = new WinFormsWindows(new Rectangle(100, 100, 400, 300), new Rectangle(0, 0, 10, 10)))
             {
-                var objects = new FixedObjectFinder { ObjectRect = new Rect(300, 300, 50, 20) };
-                var host = new SelectionTestHost(new SelectionWindowSettings(), objectFinder: objects);
+                var strip = new ToolStrip { Dock = DockStyle.Bottom };
+                var item = new ToolStripButton("Item");
+                strip.Items.Add(item);
+                windows.Form.Controls.Add(strip);
+                Application.DoEvents();
+                var itemOnScreen = strip.RectangleToScreen(item.Bounds);
+                var itemRect = new Rect(itemOnScreen.X, itemOnScreen.Y, itemOnScreen.Width, itemOnScreen.Height);
+                var host = new SelectionTestHost(new SelectionWindowSettings(), objectFinder: new ObjectFinder());
                 var viewModel = host.ViewModel<SelectionAutodetectRegionViewModel>();
 
-                viewModel.UpdateSelectionAreaForWindowAtPointCommand.Execute(new Point(310, 310));
-                Assert.Equal(objects.ObjectRect, viewModel.SelectionArea.Rect);
-
-                viewModel.UpdateSelectionAreaForWindowAtPointCommand.Execute(new Point(450, 350));
-                Assert.Equal(new Rect(100, 100, 400, 300), viewModel.SelectionArea.Rect);
+                host.MoveTo(new Point(itemRect.X + itemRect.Width / 2, itemRect.Y + itemRect.Height / 2));
+                SelectionTestHost.Pump(400);
+                Assert.Equal(itemRect, viewModel.SelectionArea.Rect);
                 viewModel.FinishSelectWindowCommand.Execute(null);
+                Assert.Equal(itemRect, host.Completed.Single().SelectionRect);
 
-                var selection = host.Completed.Single();
+                var elsewhere = new SelectionTestHost(new SelectionWindowSettings(), objectFinder: new ObjectFinder());
+                elsewhere.MoveTo(new Point(450, 350));
+                SelectionTestHost.Pump(400);
+                elsewhere.ViewModel<SelectionAutodetectRegionViewModel>().FinishSelectWindowCommand.Execute(null);
+
+                var selection = elsewhere.Completed.Single();
                 Assert.IsNotType<SelectionScrollingEventArgs>(selection);
                 Assert.Equal(new Rect(100, 100, 400, 300), selection.SelectionRect);
                 Assert.Equal(windows.Form.Handle, selection.WindowHandle);
-                Assert.True(host.Closed);
+                Assert.True(elsewhere.Closed);
             }
         }
 
         [Fact]
         public void AScrollableWindowEndsAsAScrollingSelectionOnlyWhenRegionsAreNotAllowed()
         {
-            using (new WinFormsWindows(new Rectangle(100, 100, 400, 300), new Rectangle(0, 0, 10, 10)))
+            using (var windows = new WinFormsWindows(new Rectangle(100, 100, 400, 300), new Rectangle(0, 0, 10, 10)))
             {
-                var scrolls = new FixedScrollDetector { Directions = ScrollDirections.Both };
-                var scrollingOnly = new SelectionTestHost(new SelectionWindowSettings { IsScrollingSelectionAllowed = true, IsRegionSelectionAllowed = false }, scrollDetector: scrolls);
-                var both = new SelectionTestHost(new SelectionWindowSettings { IsScrollingSelectionAllowed = true }, scrollDetector: scrolls);
+                AddScrollingPanel(windows.Form, 1000, 1000);
+                var scrollingOnly = new SelectionTestHost(new SelectionWindowSettings { IsScrollingSelectionAllowed = true, IsRegionSelectionAllowed = false }, scrollDetector: new ScrollDetector());
+                var both = new SelectionTestHost(new SelectionWindowSettings { IsScrollingSelectionAllowed = true }, scrollDetector: new ScrollDetector());
 
                 foreach (var host in new[] { scrollingOnly, both })
                 {
@@ -69,9 +89,10 @@ namespace Tests.Selection
         [Fact]
         public void AScrollArrowStartsAScrollingCaptureOnlyInADirectionTheWindowScrolls()
         {
-            using (new WinFormsWindows(new Rectangle(100, 100, 400, 300), new Rectangle(0, 0, 10, 10)))
+            using (var windows = new WinFormsWindows(new Rectangle(100, 100, 400, 300), new Rectangle(0, 0, 10, 10)))
             {
-                var host = new SelectionTestHost(new SelectionWindowSettings { IsScrollingSelectionAllowed = true }, scrollDetector: new FixedScrollDetector { Directions = ScrollDirections.Horizontal });
+                AddScrollingPanel(windows.Form, 1000, 100);
+                var host = new SelectionTestHost(new SelectionWindowSettings { IsScrollingSelectionAllowed = true }, scrollDetector: new ScrollDetector());
                 var viewModel = host.ViewModel<SelectionAutodetectRegionViewModel>();
                 viewModel.UpdateSelectionAreaForWindowAtPointCommand.Execute(new Point(200, 200));
                 SelectionTestHost.Pump(400);
@@ -189,16 +210,17 @@ namespace Tests.Selection
         public void ALockedRatioSnapsToTheClosestSizeOfThatRatioThatFitsOnScreen()
         {
             var host = new SelectionTestHost(new SelectionWindowSettings { IsGuidelinesAllowed = true });
-            host.ViewModel<SelectionAutodetectRegionViewModel>().EnterDraggingRegionSelectionCommand.Execute(Drag(0, 0));
+            host.ViewModel<SelectionAutodetectRegionViewModel>().EnterDraggingRegionSelectionCommand.Execute(Drag(0, 100));
             var dragging = host.ViewModel<SelectionDraggingRegionViewModel>();
-            host.Provider.CommonViewModel.SelectionPoint = new Point(802, 10);
+            host.Provider.CommonViewModel.SelectionPoint = new Point(802, 110);
 
             dragging.UpdateRegionLockingAspectRatioCommand.Execute(AspectRatio.FourToThree);
             Assert.True(dragging.Guidelines.IsLocked);
-            Assert.Equal(new Rect(0, 0, 800, 600), dragging.SelectionArea.Rect);
+            Assert.Equal(new Rect(0, 100, 800, 600), dragging.SelectionArea.Rect);
 
-            host.ViewModel<SelectionDraggingRegionViewModel>().UpdateSelectionAreaCommand.Execute(new Point(1900, 10));
-            Assert.NotEqual(new Size(1440, 1080), dragging.Guidelines.ClosestResolution?.Size);
+            dragging.UpdateSelectionAreaCommand.Execute(new Point(1438, 110));
+            Assert.Null(dragging.Guidelines.ClosestResolution);
+            Assert.Equal(new Rect(0, 100, 1438, 1078.5), dragging.SelectionArea.Rect);
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Selection;
@@ -29,6 +28,13 @@ namespace Tests.Selection
 
         public RegionSelectionProvider Provider { get; }
 
+        /// <summary>Moves the mouse over an autodetecting window, as SelectionWindow reports it.</summary>
+        public void MoveTo(Point pt)
+        {
+            Provider.CommonViewModel.SelectionPoint = pt;
+            ViewModel<SelectionAutodetectRegionViewModel>().UpdateSelectionAreaForWindowAtPointCommand.Execute(pt);
+        }
+
         public T ViewModel<T>() where T : class => (T)DataContext;
 
         public object DataContext { get; set; }
@@ -55,18 +61,5 @@ namespace Tests.Selection
             stop.Start();
             Dispatcher.PushFrame(frame);
         }
-    }
-
-    internal class FixedObjectFinder : IObjectFinder
-    {
-        public Rect ObjectRect = Rect.Empty;
-        public Task<bool> UpdateCacheForWindow(IntPtr hWnd) => Task.FromResult(false);
-        public Rect GetObjectRectAtPoint(Point ptScreen, IntPtr hWnd) => ObjectRect.Contains(ptScreen) ? ObjectRect : Rect.Empty;
-    }
-
-    internal class FixedScrollDetector : IScrollDetector
-    {
-        public ScrollDirections Directions;
-        public Task<ScrollDirections> GetWindowScrollDirections(IntPtr hWnd) => Task.FromResult(Directions);
     }
 }

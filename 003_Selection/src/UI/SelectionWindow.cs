@@ -40,6 +40,8 @@ namespace Selection.UI
         private readonly Point _screenOrigin;
         private readonly Canvas _canvas = new Canvas();
         private readonly StackPanel _buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Top };
+        private readonly StackPanel _help = new StackPanel { Background = Brushes.White, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
+        private bool _helpShown;
         private INotifyPropertyChanged _observed;
         private Point? _dragStart;
         private List<Point> _dragPoints;
@@ -65,6 +67,8 @@ namespace Selection.UI
             var grid = new Grid();
             grid.Children.Add(_canvas);
             grid.Children.Add(_buttons);
+            grid.Children.Add(_help);
+            _help.MouseLeftButtonDown += (sender, e) => e.Handled = true;
             Content = grid;
             DataContextChanged += (sender, e) => Observe();
             MouseMove += (sender, e) => OnMouseMoved(e.GetPosition(_canvas));
@@ -140,7 +144,7 @@ namespace Selection.UI
 
             switch (DataContext)
             {
-                case SelectionAutodetectRegionViewModel autodetect:
+                case SelectionAutodetectRegionViewModel autodetect when !_buttons.IsMouseOver && !_help.IsMouseOver:
                     Execute(autodetect.UpdateSelectionAreaForWindowAtPointCommand, pt);
                     break;
                 case RegionViewModelBase region:
@@ -179,7 +183,7 @@ namespace Selection.UI
             ReleaseMouseCapture();
             switch (DataContext)
             {
-                case SelectionAutodetectRegionViewModel autodetect when !_dragging:
+                case SelectionAutodetectRegionViewModel autodetect:
                     Execute(autodetect.FinishSelectWindowCommand);
                     break;
                 case RegionViewModelBase region:
@@ -198,11 +202,17 @@ namespace Selection.UI
             if (e.IsDown && e.Key == Key.Escape)
                 Execute(CancelCommand);
             else if (e.IsDown && e.Key == Key.F && viewModel is SelectionAutodetectRegionViewModel autodetect)
-                Execute(autodetect.UpdateSelectionAreaForScreenCommand);
+                SelectScreen(autodetect);
             else if (e.IsDown && e.Key == Key.G && viewModel != null)
                 viewModel.Common.IsGuidelinesEnabled = !viewModel.Common.IsGuidelinesEnabled;
             else
                 Execute(AspectRatioCommand, LockedAspectRatio(Keyboard.Modifiers));
+        }
+
+        private static void SelectScreen(SelectionAutodetectRegionViewModel autodetect)
+        {
+            Execute(autodetect.UpdateSelectionAreaForScreenCommand);
+            Execute(autodetect.FinishSelectWindowCommand);
         }
 
         private static AspectRatio LockedAspectRatio(ModifierKeys modifiers)
@@ -233,10 +243,12 @@ namespace Selection.UI
         {
             _canvas.Children.Clear();
             _buttons.Children.Clear();
+            _help.Children.Clear();
             switch (DataContext)
             {
                 case SelectionAutodetectRegionViewModel autodetect:
                     DrawRect(autodetect.SelectionArea, Brushes.Red);
+                    AddButton(SelectionRes.Resources.FullscreenButtonText, null).Click += (sender, e) => SelectScreen(autodetect);
                     if (autodetect.Scrolling.IsAllowed && autodetect.Scrolling.Scrollable != ScrollDirections.None)
                         AddScrollButtons(autodetect.Scrolling);
                     break;
@@ -262,6 +274,37 @@ namespace Selection.UI
                     DrawRect(multiDragging.SelectionArea, Brushes.Red);
                     break;
             }
+            if (_helpShown)
+                ShowHelp();
+            else
+                AddButton(SelectionRes.Resources.HelpText, null).Click += (sender, e) => { _helpShown = true; Redraw(); };
+        }
+
+        /// <summary>
+        /// What the clicks and keys do; the guides line tells the current setting.
+        /// </summary>
+        private void ShowHelp()
+        {
+            var guides = (DataContext as SelectionViewModelBase)?.Common.IsGuidelinesEnabled == true
+                ? SelectionRes.Resources.HelpToggleVideoSizeGuidesOnText
+                : SelectionRes.Resources.HelpToggleVideoSizeGuidesOffText;
+            var lines = new[]
+            {
+                SelectionRes.Resources.HelpWindowCaptureText,
+                "Esc  " + SelectionRes.Resources.HelpCancelCaptureText,
+                "F  " + SelectionRes.Resources.HelpCaptureFullscreenText,
+                SelectionRes.Resources.HelpShiftText + "  " + SelectionRes.Resources.HelpLock11Text,
+                SelectionRes.Resources.HelpCtrlText + "  " + SelectionRes.Resources.HelpLock43Text,
+                SelectionRes.Resources.HelpCtrlShiftText + "  " + SelectionRes.Resources.HelpLock169Text,
+                "G  " + guides,
+                SelectionRes.Resources.HelpScrollingCaptureText,
+                SelectionRes.Resources.HelpFreehandText,
+            };
+            foreach (var line in lines)
+                _help.Children.Add(new TextBlock { Text = line, Margin = new Thickness(8, 2, 8, 2) });
+            var close = new Button { Content = SelectionRes.Resources.HelpCloseHelpText, Margin = new Thickness(4) };
+            close.Click += (sender, e) => { _helpShown = false; Redraw(); };
+            _help.Children.Add(close);
         }
 
         private void DrawRects(IEnumerable<Rect> rects)
@@ -280,9 +323,11 @@ namespace Selection.UI
             _canvas.Children.Add(rectangle);
         }
 
-        private void AddButton(string text, ICommand command, object parameter = null)
+        private Button AddButton(string text, ICommand command, object parameter = null)
         {
-            _buttons.Children.Add(new Button { Content = text, Command = command, CommandParameter = parameter, Margin = new Thickness(4), Padding = new Thickness(8, 2, 8, 2) });
+            var button = new Button { Content = text, Command = command, CommandParameter = parameter, Margin = new Thickness(4), Padding = new Thickness(8, 2, 8, 2) };
+            _buttons.Children.Add(button);
+            return button;
         }
 
         private void AddScrollButtons(ScrollingViewModel scrolling)
@@ -295,8 +340,7 @@ namespace Selection.UI
             };
             foreach (var arrow in arrows.Where(a => scrolling.Scrollable.HasFlag(a.Key)))
             {
-                AddButton(arrow.Value, scrolling.ScrollCommand, arrow.Key);
-                var button = (Button)_buttons.Children[_buttons.Children.Count - 1];
+                var button = AddButton(arrow.Value, scrolling.ScrollCommand, arrow.Key);
                 button.FontWeight = arrow.Key == scrolling.HighlightingScrollDirections ? FontWeights.Bold : FontWeights.Normal;
                 button.MouseEnter += (sender, e) => Execute(scrolling.UpdateHighlightingScrollDirectionCommand, arrow.Key);
                 button.MouseLeave += (sender, e) => Execute(scrolling.UpdateHighlightingScrollDirectionCommand, ScrollDirections.None);
