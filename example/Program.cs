@@ -4,9 +4,11 @@ using System.IO;
 using System.Windows;
 using System.Windows.Threading;
 using Identity.Product.Services;
+using Identity.Product.Services.Impl.ServerAccess;
 using Identity.Product.Services.Interfaces;
 using Identity.Product.Services.Model;
 using Identity.Product.UI.Interfaces;
+using Identity.Product.UI.Providers;
 using Selection;
 using Selection.UI;
 using SnagitCommonDotNet.About;
@@ -99,7 +101,7 @@ namespace Example
                 AllowKeyPolling = true,
             };
             var productActions = new ProductActions();
-            var account = new AccountController(product, new UserProfile(), productActions, productActions, null, null, null, IntPtr.Zero,
+            var account = new AccountController(product, new UserProfile(), productActions, productActions, new Content(SignInPage.Start()), null, null, IntPtr.Zero,
                 null, AccountController.ServerEnum.Local, null, null, null, null);
             account.RestoreUserProfileFromCache();
             account.SignInAsync();
@@ -109,6 +111,26 @@ namespace Example
         private class ExampleAppUtils : DotNetAppUtils
         {
             protected override Application CreateApplication() => new Application();
+        }
+
+        /// <summary>
+        /// The host's texts and links; its sign-in link is the address of the sign-in service's page.
+        /// </summary>
+        private class Content : IContentProvider
+        {
+            private readonly IContentProvider _defaults = new DefaultContentProvider();
+            private readonly Uri _signInLink;
+
+            public Content(Uri signInLink)
+            {
+                _signInLink = signInLink;
+            }
+
+            public IContent GetContent(ContentType contentType) => _defaults.GetContent(contentType);
+            public Uri GetHelpLink(AssistanceType linkType) => _defaults.GetHelpLink(linkType);
+            public Uri GetSignInLink(bool welcome) => _signInLink;
+            public Uri GetUpgradeCenterLink() => _defaults.GetUpgradeCenterLink();
+            public Uri GetPreviousVersionDownloadLink() => _defaults.GetPreviousVersionDownloadLink();
         }
 
         /// <summary>
@@ -128,7 +150,7 @@ namespace Example
             public void LostKey() => Console.WriteLine("product: lost key");
             public void GiveFeedback() => Console.WriteLine("product: feedback");
             public void OnSignInAuthenticated() => Console.WriteLine("account: authenticated");
-            public void OnSignInRefused() => Console.WriteLine("account: refused");
+            public void OnSignInRefused() { Console.WriteLine("account: refused"); SignInEnded.Continue = false; }
             public void OnSignedIn() { Console.WriteLine("account: signed in"); SignInEnded.Continue = false; }
             public void OnSignInCanceled() { Console.WriteLine("account: canceled"); SignInEnded.Continue = false; }
             public void OnSignInError(string message) { Console.WriteLine("account: error " + message); SignInEnded.Continue = false; }

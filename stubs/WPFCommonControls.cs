@@ -99,8 +99,11 @@ namespace WPFCommonControls.Utilities
 {
     public static class LangHelper
     {
+        /// <summary>No language leaves the UI culture as it is.</summary>
         public static void SetUiCulture(string languageCode)
         {
+            if (string.IsNullOrEmpty(languageCode))
+                return;
             var culture = CultureInfo.GetCultureInfo(languageCode);
             Thread.CurrentThread.CurrentUICulture = culture;
             CultureInfo.DefaultThreadCurrentUICulture = culture;

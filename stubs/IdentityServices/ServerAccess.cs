@@ -1,10 +1,12 @@
 // Stand-ins for the identity services' servers, compiled into 002 (they name its types). The
-// sign-in service is not rebuilt: ObsaDexServer works in this process, issuing tokens for the
-// codes and tokens it is given and answering with the local user's account. The licence-key
-// service always refuses: it has no keys and registers nothing.
+// sign-in service is not rebuilt: ObsaDexServer works in this process, exchanging the codes of its
+// sign-in page (SignInPage.cs) and the tokens it issued, in this run or an earlier one, and
+// answering with the local user's account. The licence-key service always refuses: it has no keys
+// and registers nothing.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Identity.Product.Services.Interfaces;
 using Identity.Product.Services.Model;
@@ -23,7 +25,6 @@ namespace Identity.Product.Services.Impl.ServerAccess
     {
         private const int ExpiresIn = 3600;
         private static readonly ConcurrentDictionary<string, Token> SignInTokens = new ConcurrentDictionary<string, Token>();
-        private static readonly ConcurrentDictionary<string, bool> RefreshTokens = new ConcurrentDictionary<string, bool>();
         private readonly OAuth2Credentials _credentials;
 
         public ObsaDexServer(OAuth2Credentials credentials)
@@ -35,10 +36,10 @@ namespace Identity.Product.Services.Impl.ServerAccess
 
         private static Token Issue()
         {
-            var token = new Token
+            return new Token
             {
-                AccessToken = Guid.NewGuid().ToString("N"),
-                RefreshToken = Guid.NewGuid().ToString("N"),
+                AccessToken = NewToken("access"),
+                RefreshToken = NewToken("refresh"),
                 CreationTime = DateTime.Now,
                 ExpiresIn = ExpiresIn,
                 TokenType = "bearer",
@@ -46,13 +47,29 @@ namespace Identity.Product.Services.Impl.ServerAccess
                 ObsaDexId = Environment.UserName,
                 IsActivated = true,
             };
-            RefreshTokens[token.RefreshToken] = true;
-            return token;
+        }
+
+        /// <summary>
+        /// A token carries its own proof: its kind and a new id, encrypted for this user, so one
+        /// issued in an earlier run is known again and no other is.
+        /// </summary>
+        private static string NewToken(string kind) => Crypto.Encrypt(kind + ":" + Guid.NewGuid().ToString("N"));
+
+        private static bool Issued(string token, string kind)
+        {
+            try
+            {
+                return Crypto.Decrypt(token).StartsWith(kind + ":", StringComparison.Ordinal);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is CryptographicException)
+            {
+                return false;
+            }
         }
 
         private static Token Refresh(Token token)
         {
-            if (string.IsNullOrEmpty(token?.RefreshToken) || !RefreshTokens.TryRemove(token.RefreshToken, out _))
+            if (!Issued(token?.RefreshToken, "refresh"))
                 throw new UnauthorizedAccessException("The refresh token was not issued here.");
             return Issue();
         }
@@ -87,21 +104,22 @@ namespace Identity.Product.Services.Impl.ServerAccess
         {
             return Task.Run(() =>
             {
-                if (string.IsNullOrEmpty(authorizationCode) || redirectUri == null || string.IsNullOrEmpty(_credentials?.ClientIdentifier))
-                    throw new UnauthorizedAccessException("An authorization code, its redirect URI and a client are needed.");
+                if (string.IsNullOrEmpty(authorizationCode) || string.IsNullOrEmpty(_credentials?.ClientIdentifier)
+                    || !SignInPage.Codes.TryRemove(authorizationCode, out var issuedFor) || issuedFor != redirectUri)
+                    throw new UnauthorizedAccessException("A client and a code the sign-in page issued for this redirect URI are needed.");
                 return Issue();
             });
         }
 
         /// <summary>
-        /// The account of the person signed in to this computer.
+        /// The account of the person signed in to this computer, for an access token issued here.
         /// </summary>
         public Task<User> GetUserAsync(UserProfile profile)
         {
             return Task.Run(() =>
             {
-                if (!profile.IsSignedIn)
-                    throw new UnauthorizedAccessException("Not signed in.");
+                if (!Issued(profile.Token.AccessToken, "access"))
+                    throw new UnauthorizedAccessException("The access token was not issued here.");
                 return new User
                 {
                     ProfileName = Environment.UserName,

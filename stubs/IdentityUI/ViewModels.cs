@@ -56,7 +56,11 @@ namespace Identity.Product.UI.ViewModel
         public ProfileViewModel(IAccountController controller, IContentProvider provider)
         {
             SignInCommand = new RelayCommand(controller.SignInToAccountAsync);
-            SignOutCommand = new RelayCommand(() => controller.SignOutOfAccount());
+            SignOutCommand = new RelayCommand(() =>
+            {
+                if (controller.SignOutOfAccount())
+                    SignedIn = false;
+            });
             MyAccountCommand = new RelayCommand(controller.ShowMyAccount);
         }
 
@@ -147,11 +151,15 @@ namespace Identity.Product.UI.ViewModel
                 if (Key == "reset")
                     productAction.TrialReset();
                 else
-                    controller.UnlockProductFromKey(Key);
+                    controller.UnlockProductFromKey(Key ?? string.Empty);
             });
             RetrieveKeyCommand = new RelayCommand(controller.SignInToRetrieveKey);
             LostKeyCommand = new RelayCommand(productAction.LostKey);
-            ExtendTrialCommand = new RelayCommand(() => productAction.ExtendTrial());
+            ExtendTrialCommand = new RelayCommand(() =>
+            {
+                if (productAction.ExtendTrial())
+                    CurrentViewState = ViewState.TrialExtended;
+            });
             SubscribeCommand = new RelayCommand(productAction.Subscribe);
             ContactUsCommand = new RelayCommand(productAction.ContactUs);
             GiveFeedbackCommand = new RelayCommand(productAction.GiveFeedback);

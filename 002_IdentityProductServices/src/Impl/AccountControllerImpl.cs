@@ -139,7 +139,7 @@ namespace Identity.Product.Services.Impl
 
         public void SignInFailed(Exception ex)
         {
-            OnUnsuccessfulSignIn(HandleException(ex));
+            InvokeOnMainThread(() => { OnUnsuccessfulSignIn(HandleException(ex)); });
         }
 
         public void SignInCanceled()
@@ -1016,7 +1016,10 @@ namespace Identity.Product.Services.Impl
             // Hidden hook for resetting the trial
             if (key.ToLower(CultureInfo.InvariantCulture) == "reset") { return false; }
 
-            ((IdentityViewModel)_identityWindow.Window.ViewModel).OriginalKey = _profile.License.Key;
+            if (_identityWindow.HasWindow)
+            {
+                ((IdentityViewModel)_identityWindow.Window.ViewModel).OriginalKey = _profile.License.Key;
+            }
             UpdateSignInControl();
 
             if (_profile.CanRegister)
