@@ -108,6 +108,9 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
         public virtual OutputThreadingMode ThreadingMode => OutputThreadingMode.SameThread;
         public virtual IEnumerable<FileFormat> SupportedFileFormats => Enumerable.Empty<FileFormat>();
 
+        /// <summary>Where the output asks for its context, such as GetContext&lt;IOutputContext&gt;(); the program sets it.</summary>
+        public IAppContextProvider AppContextProvider { get; set; }
+
         public virtual void ShowOptions()
         {
         }

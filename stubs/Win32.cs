@@ -131,7 +131,7 @@ namespace ObsaDex.Win32
             return (int)RegionType.SimpleRegion;
         }
 
-        /// <summary>Deletes a region made here, or a bitmap handle made by System.Drawing.</summary>
+        /// <summary>Deletes a region made here; any other handle is left as it is and false returned.</summary>
         public static bool DeleteObject(IntPtr hObject)
         {
             if (Regions.TryGetValue(hObject, out var region))

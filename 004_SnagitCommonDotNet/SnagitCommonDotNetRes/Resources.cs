@@ -41,6 +41,7 @@ namespace SnagitCommonDotNetRes
         public static string Ok => ResourceManager.GetString("Ok", Culture);
         public static string OutputInstalledWindowTitle => ResourceManager.GetString("OutputInstalledWindowTitle", Culture);
         public static string OutputUpdateRestartLater => ResourceManager.GetString("OutputUpdateRestartLater", Culture);
+        public static string OutputUpdateRestartNow => ResourceManager.GetString("OutputUpdateRestartNow", Culture);
         public static string OutputUpdateWindowDescription => ResourceManager.GetString("OutputUpdateWindowDescription", Culture);
         public static string OutputUpdateWindowTitle => ResourceManager.GetString("OutputUpdateWindowTitle", Culture);
         public static string OptionsOutputsUninstallPrompt => ResourceManager.GetString("OptionsOutputsUninstallPrompt", Culture);
@@ -54,6 +55,10 @@ namespace SnagitCommonDotNetRes
         public static string OutputInstallErrorOldPlugin => ResourceManager.GetString("OutputInstallErrorOldPlugin", Culture);
         public static string OutputInstallErrorTitle => ResourceManager.GetString("OutputInstallErrorTitle", Culture);
         public static string OutputNoneTitle => ResourceManager.GetString("OutputNoneTitle", Culture);
+        public static string OutputOptionsButton => ResourceManager.GetString("OutputOptionsButton", Culture);
+        public static string OutputUpdateButton => ResourceManager.GetString("OutputUpdateButton", Culture);
+        public static string OutputUninstallButton => ResourceManager.GetString("OutputUninstallButton", Culture);
+        public static string OutputCheckForUpdatesButton => ResourceManager.GetString("OutputCheckForUpdatesButton", Culture);
         public static string OutputUpdateError => ResourceManager.GetString("OutputUpdateError", Culture);
         public static string OutputUpdateErrorTitle => ResourceManager.GetString("OutputUpdateErrorTitle", Culture);
     }

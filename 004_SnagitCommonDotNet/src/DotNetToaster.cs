@@ -23,6 +23,8 @@ namespace SnagitCommonDotNet
         public void ShowToaster(string title, string body, IntPtr iconHandle, string clipboardStr)
         {
             var icon = iconHandle == IntPtr.Zero ? null : Imaging.CreateBitmapSourceFromHIcon(iconHandle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            // Frozen, so the toast can show it on the UI thread.
+            icon?.Freeze();
             ShowToaster(title, body, icon, clipboardStr, null);
         }
     }

@@ -100,9 +100,10 @@ namespace GeneratedClasses
             return value;
         }
 
+        /// <summary>A container without values crosses as an empty list.</summary>
         public static IntPtr[] StringsOf(List<string> values)
         {
-            return values.Select(Marshal.StringToCoTaskMemUni).ToArray();
+            return (values ?? new List<string>()).Select(Marshal.StringToCoTaskMemUni).ToArray();
         }
 
         public static void Free(IntPtr[] strings)

@@ -60,20 +60,26 @@ namespace Tests.SnagitCommonDotNet
             }
         }
 
+        /// <summary>Installs the test plug-in and has the installer load it, as the host does at start-up.</summary>
+        private static ObsaDexOutput LoadTestPlugin(CommonTestHost host)
+        {
+            TestPlugin.Build(Path.Combine(host.OutputFolder, TestPlugin.Id));
+            var resolved = new ManualResetEventSlim();
+            OutputsResolvedEventArgs args = null;
+            host.Resolve<IFeatureResolver>().OutputsResolved += (sender, e) => { args = e; resolved.Set(); };
+
+            host.Resolve<IOutputInstallerInterop>().LoadInstalledOutput(TestPlugin.Id);
+
+            Assert.True(resolved.Wait(TimeSpan.FromSeconds(20)));
+            return Assert.Single(args.Outputs);
+        }
+
         [Fact]
         public void AnInstalledOutputIsResolvedFromItsFolderIntoTheFeatureProvider()
         {
             using (var host = new CommonTestHost())
             {
-                TestPlugin.Build(Path.Combine(host.OutputFolder, TestPlugin.Id));
-                var resolved = new ManualResetEventSlim();
-                OutputsResolvedEventArgs args = null;
-                host.Resolve<IFeatureResolver>().OutputsResolved += (sender, e) => { args = e; resolved.Set(); };
-
-                host.Resolve<IOutputInstallerInterop>().LoadInstalledOutput(TestPlugin.Id);
-
-                Assert.True(resolved.Wait(TimeSpan.FromSeconds(20)));
-                var output = Assert.Single(args.Outputs);
+                var output = LoadTestPlugin(host);
                 Assert.Equal(TestPlugin.Id, output.Id);
                 Assert.Equal("Test Output", output.Name);
                 Assert.Same(output, host.Resolve<IFeatureProvider>().GetModules<ObsaDexOutput>().Single());
@@ -82,15 +88,29 @@ namespace Tests.SnagitCommonDotNet
         }
 
         [Fact]
-        public void AFolderWithoutPluginsResolvesNothing()
+        public void AResolvedOutputAsksForItsContextAndGetsTheHostsWindowAndItsPreferencesFolder()
         {
             using (var host = new CommonTestHost())
             {
-                var empty = Path.Combine(host.OutputFolder, "empty");
-                Directory.CreateDirectory(empty);
-                File.WriteAllText(Path.Combine(empty, "broken.dll"), "not an assembly");
+                host.Resolve<ParentHandleProvider>().Handle = new IntPtr(42);
 
-                Assert.Empty(new MefWrapper().ResolveFeaturesInDirectory(empty));
+                var result = LoadTestPlugin(host).TryOutput(new List<FileMetadata>(), null, CancellationToken.None).Single();
+
+                Assert.Equal("42", result.Message);
+                Assert.Equal(Path.Combine(host.Resolve<ISnagitPaths>().AppDataRoamingSnagitDirectory, "Preferences", "Output", TestPlugin.Id), result.OutputLocation);
+            }
+        }
+
+        [Fact]
+        public void ABrokenAssemblyBesideAPluginIsLeftOut()
+        {
+            using (var host = new CommonTestHost())
+            {
+                var folder = Path.Combine(host.OutputFolder, "mixed");
+                TestPlugin.Build(folder);
+                File.WriteAllText(Path.Combine(folder, "broken.dll"), "not an assembly");
+
+                Assert.Equal(TestPlugin.Id, Assert.IsAssignableFrom<ObsaDexOutput>(Assert.Single(new MefWrapper().ResolveFeaturesInDirectory(folder))).Id);
             }
         }
 

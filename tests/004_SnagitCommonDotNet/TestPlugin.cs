@@ -32,7 +32,8 @@ public class TestOutput : ObsaDexOutput
     public override IEnumerable<FileFormat> SupportedFileFormats => new[] {{ FileFormat.Png, FileFormat.Jpg, FileFormat.Mp4 }};
     public override IEnumerable<OutputResultInfo> TryOutput(List<FileMetadata> files, IOutputListener listener, CancellationToken token)
     {{
-        return new[] {{ new OutputResultInfo {{ Result = OutputResult.Success }} }};
+        var context = AppContextProvider.GetContext<IOutputContext>();
+        return new[] {{ new OutputResultInfo {{ Result = OutputResult.Success, Message = context.GetParentWindowHwnd().ToString(), OutputLocation = context.GetPreferencesDirectory(Id) }} }};
     }}
 }}" : "");
             var dll = Path.Combine(folder, "TestOutput.dll");

@@ -109,7 +109,7 @@ namespace Tests.ManagedControllers
                 IImportController controller = import.Wrap(new ManagedImportController(import.As<GeneratedClasses.IImportController>()));
                 controller.ImportComplete(
                     new StringListContainer { Values = new List<string> { @"C:\a.png", @"C:\ü.mp4" } },
-                    new StringListContainer { Values = new List<string>() },
+                    new StringListContainer(),
                     "importer");
 
                 Assert.Equal(new[] { @"C:\a.png", @"C:\ü.mp4" }, paths);

@@ -13,6 +13,8 @@ using System.Windows.Input;
 using ObsaDex.ExtensibilityFramework.Outputs;
 using Microsoft.WindowsAPICodePack.Taskbar;
 using ObsaDex.Win32;
+using SnagitCommonDotNet.Outputs.Dialogs;
+using static ObsaDex.DependencyInjection.Dependency;
 
 namespace SnagitCommonDotNet.Outputs
 {
@@ -27,6 +29,7 @@ namespace SnagitCommonDotNet.Outputs
 
 		private readonly object _forceFileCleanupLock = new object();
 		private bool _forceFileCleanup = false;
+		private OutputProgressDialog _progressDialog;
 
 		public Outputter(
 			IOutputController controller,
@@ -76,7 +79,7 @@ namespace SnagitCommonDotNet.Outputs
 			_sharingState.ActiveOutputIcon = icon;
 			// Must run before TryOutput because it creates the cancellation token source passed to
 			// the output.
-			StartOutputProgress(output.CanReportProgress, output.CanCancel);
+			StartOutputProgress(output.Name, output.CanReportProgress, output.CanCancel);
 			_controller.TrackOutput(output.Id);
 
 			OutputResultInfo result = new OutputResultInfo();
@@ -235,9 +238,10 @@ namespace SnagitCommonDotNet.Outputs
 		/// <summary>
 		/// set up the progress indicator, if used
 		/// </summary>
+		/// <param name="outputName">the output's name, shown in the progress dialog</param>
 		/// <param name="bIsContinuous">true when the progress percentage will be incremented</param>
 		/// <param name="bCanCancel"></param>
-		private void StartOutputProgress(bool bIsContinuous, bool bCanCancel)
+		private void StartOutputProgress(string outputName, bool bIsContinuous, bool bCanCancel)
 		{
 			// A new token source per share; the previous one is not disposed here.
 			_cancelTokenForOutput = new CancellationTokenSource();
@@ -251,6 +255,17 @@ namespace SnagitCommonDotNet.Outputs
 			{
 				TaskbarManager.Instance.SetProgressState(
 					bIsContinuous ? TaskbarProgressBarState.Normal : TaskbarProgressBarState.Indeterminate);
+			}
+
+			// The dialog shows only what an output can report or cancel, on the UI thread, owned by
+			// the host's window.
+			if (bIsContinuous || bCanCancel)
+			{
+				UtilityMethods.CallOnUIThread(() =>
+				{
+					_progressDialog = new OutputProgressDialog(outputName, bIsContinuous, bCanCancel, _sharingState, CancelOutput);
+					_progressDialog.Show(DependencyContainer.Resolve<ParentHandleProvider>().Handle);
+				}, true);
 			}
 
 			// Makes commands re-check CanExecute now that a share is running.
@@ -286,6 +301,15 @@ namespace SnagitCommonDotNet.Outputs
 			{
 				TaskbarManager.Instance.SetProgressState(TaskbarProgressBarState.NoProgress);
 			}
+
+			// The person may have closed the dialog already.
+			UtilityMethods.CallOnUIThread(() =>
+			{
+				if (_progressDialog?.IsVisible == true)
+				{
+					_progressDialog.Close();
+				}
+			}, true);
 
 			CommandManager.InvalidateRequerySuggested();
 		}

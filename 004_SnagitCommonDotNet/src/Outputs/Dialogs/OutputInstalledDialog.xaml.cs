@@ -19,6 +19,8 @@ namespace SnagitCommonDotNet.Outputs.Dialogs
                 WindowTitle.Text = SnagitCommonDotNetRes.Resources.OutputUpdateWindowTitle;
                 WindowDescription.Text = SnagitCommonDotNetRes.Resources.OutputUpdateWindowDescription;
                 RestartNowButton.Visibility = Visibility.Visible;
+                RestartNowButton.Content = SnagitCommonDotNetRes.Resources.OutputUpdateRestartNow;
+                RestartNowButton.Click += (sender, e) => DialogResult = true;
                 RestartLaterOkButton.Content = SnagitCommonDotNetRes.Resources.OutputUpdateRestartLater;
                 RestartNowButton.IsDefault = true;
                 RestartLaterOkButton.IsCancel = true;

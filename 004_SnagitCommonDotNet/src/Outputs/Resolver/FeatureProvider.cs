@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ObsaDex.ExtensibilityFramework;
 using ObsaDex.ExtensibilityFramework.Composition;
+using ObsaDex.ExtensibilityFramework.Outputs;
 
 namespace SnagitCommonDotNet.Outputs.Resolver
 {
@@ -17,11 +18,16 @@ namespace SnagitCommonDotNet.Outputs.Resolver
         /// </summary>
         public IAppContextProvider AppContextProvider { get; set; }
 
+        /// <summary>Each output is handed the context provider as it is added.</summary>
         public void AddFeatures(IEnumerable<IFeature> features)
         {
             lock (_features)
             {
                 _features.AddRange(features);
+            }
+            foreach (var output in features.OfType<ObsaDexOutput>())
+            {
+                output.AppContextProvider = AppContextProvider;
             }
         }
 
