@@ -27,9 +27,10 @@ namespace Selection.UI
     }
 
     /// <summary>
-    /// Placeholder for the device caps: nothing calls GetDeviceCaps.
+    /// The device caps: only the leading fields are named; Size covers the whole structure that
+    /// GetDeviceCaps fills.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential)]
+    [StructLayout(LayoutKind.Sequential, Size = 304)]
     public struct D3DCAPS9
     {
         public D3DDEVTYPE DeviceType;

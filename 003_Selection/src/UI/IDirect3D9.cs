@@ -20,10 +20,10 @@ namespace Selection.UI
         /// </summary>
         [PreserveSig][SuppressUnmanagedCodeSecurity] int RegisterSoftwareDevice([In, Out] IntPtr pInitializeFunction);
         [PreserveSig][SuppressUnmanagedCodeSecurity] int GetAdapterCount();
-        [PreserveSig][SuppressUnmanagedCodeSecurity] int GetAdapterIdentifier(uint Adapter, uint Flags, uint pIdentifier);
+        [PreserveSig][SuppressUnmanagedCodeSecurity] int GetAdapterIdentifier(uint Adapter, uint Flags, IntPtr pIdentifier);
         [PreserveSig][SuppressUnmanagedCodeSecurity] uint GetAdapterModeCount(uint Adapter, D3DFORMAT Format);
         [PreserveSig][SuppressUnmanagedCodeSecurity] int EnumAdapterModes(uint Adapter, D3DFORMAT Format, uint Mode, out D3DDISPLAYMODE pMode);
-        [PreserveSig][SuppressUnmanagedCodeSecurity] int GetAdapterDisplayMode(ushort Adapter, out D3DFORMAT Format);
+        [PreserveSig][SuppressUnmanagedCodeSecurity] int GetAdapterDisplayMode(uint Adapter, out D3DDISPLAYMODE pMode);
         /// <summary>
         /// These parameterless placeholders only reserve their vtable slots so later members land
         /// at the right index.
@@ -35,6 +35,6 @@ namespace Selection.UI
         [PreserveSig] int CheckDeviceFormatConversion();
         [PreserveSig] void GetDeviceCaps(uint Adapter, D3DDEVTYPE DeviceType, ref D3DCAPS9 caps);
         [PreserveSig][SuppressUnmanagedCodeSecurity] IntPtr GetAdapterMonitor(uint Adapter);
-        [PreserveSig][SuppressUnmanagedCodeSecurity] int CreateDevice(int Adapter, D3DDEVTYPE DeviceType, IntPtr hFocusWindow, CreateFlags BehaviorFlags, [In, Out] ref IntPtr pPresentationParameters, out IntPtr ppReturnedDeviceInterface);
+        [PreserveSig][SuppressUnmanagedCodeSecurity] int CreateDevice(int Adapter, D3DDEVTYPE DeviceType, IntPtr hFocusWindow, CreateFlags BehaviorFlags, IntPtr pPresentationParameters, out IntPtr ppReturnedDeviceInterface);
     }
 }
