@@ -35,6 +35,7 @@ namespace Tests.SnagitCommonDotNet
                 Assert.IsType<SafeDirectory>(host.Resolve<IDirectory>());
                 Assert.IsType<OutputIdProvider>(host.Resolve<IOutputIdProvider>());
                 Assert.IsType<FileAccessor>(host.Resolve<IFileAccessor>());
+                Assert.Throws<DirectoryNotFoundException>(() => host.Resolve<IFileAccessor>().WriteAllText(Path.Combine(host.Folder, "missing", "a.txt"), "lost"));
                 Assert.IsType<LegacyOutputReader>(host.Resolve<ILegacyOutputReader>());
                 Assert.IsType<OutputDownloader>(host.Resolve<IOutputDownloader>());
                 Assert.IsType<OutputUpdater>(host.Resolve<IOutputUpdater>());

@@ -55,6 +55,16 @@ namespace Tests.SnagitCommonDotNet
                 Assert.False(Directory.Exists(deleted));
                 Assert.False(Directory.Exists(Path.Combine(host.OutputFolder, "PendingInstall")));
 
+                // A move that fails at start-up is done at the next one.
+                var blocked = Path.Combine(host.OutputFolder, "PendingInstall", "{C}");
+                Directory.CreateDirectory(blocked);
+                File.WriteAllText(Path.Combine(blocked, "pending.install"), "");
+                File.WriteAllText(Path.Combine(host.OutputFolder, "{C}"), "in the way");
+                installer.DoPendingOutputOperations();
+                File.Delete(Path.Combine(host.OutputFolder, "{C}"));
+                installer.DoPendingOutputOperations();
+                Assert.Empty(Directory.GetFiles(Path.Combine(host.OutputFolder, "{C}")));
+
                 installer.UninstallOutputs();
                 Assert.False(Directory.Exists(host.OutputFolder));
             }

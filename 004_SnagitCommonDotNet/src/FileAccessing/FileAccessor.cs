@@ -23,16 +23,9 @@ namespace SnagitCommonDotNet.FileAccessing
         /// <inheritdoc />
         public void WriteAllText(string filepath, string contents)
         {
-            // Write failures are swallowed, so callers cannot tell whether the contents were
-            // saved.
-            try
-            {
-                File.WriteAllText(filepath, contents);
-            }
-            catch
-            {
-                // Do Nothing
-            }
+            // Write failures, such as a missing folder or denied access, reach the caller, so it
+            // knows the contents were not saved.
+            File.WriteAllText(filepath, contents);
         }
     }
 }

@@ -80,12 +80,13 @@ namespace SnagitCommonDotNet.Outputs
             lock (_queueLock)
             {
                 _queuedOutputs.Enqueue(new OutputInstallParameters(packageFilePath, forceInstallOverExisting, showUI));
-            }
 
-            if (_installationThread == null || !_installationThread.IsAlive)
-            {
-                _installationThread = new Thread(InstallQueuedOutputs);
-                _installationThread.Start();   // Runs the DoOutputInstallation over and over until we don't have any more in the queue.   
+                // Checked under the lock: the worker lets go of _installationThread under it when it finds the queue empty.
+                if (_installationThread == null || !_installationThread.IsAlive)
+                {
+                    _installationThread = new Thread(InstallQueuedOutputs);
+                    _installationThread.Start();   // Runs the DoOutputInstallation over and over until we don't have any more in the queue.   
+                }
             }
         }
 
@@ -97,6 +98,10 @@ namespace SnagitCommonDotNet.Outputs
                 if (_queuedOutputs.Any())
                 {
                     param = _queuedOutputs.Dequeue();
+                }
+                else if (_installationThread == Thread.CurrentThread)
+                {
+                    _installationThread = null;
                 }
             }
 
@@ -119,6 +124,11 @@ namespace SnagitCommonDotNet.Outputs
 
             if (!UnzipPackageIntoTemp(packageFilePath, out string unzippedPackage))
             {
+                if (showUI)
+                {
+                    MessageBox.Show(Resources.OutputInstallErrorInvalid, Resources.OutputInstallErrorTitle);
+                }
+
                 return;
             }
 
@@ -454,11 +464,12 @@ namespace SnagitCommonDotNet.Outputs
                 FileInfo[] pendingFiles = pendingInstallDir.GetFiles(PendingInstallMarker);
                 if (pendingFiles.Length > 0)
                 {
-                    // remove the "[pending]" file, and move the whole directory to the output install location
-                    Array.ForEach(pendingFiles, x => x.Delete());
+                    // move the whole directory to the output install location, then remove the "[pending]" file,
+                    // so a move that fails is tried again next time
                     string outputInstallDir = Path.Combine(_snagitPaths.OutputInstallDirectory, pendingInstallDir.Name);
                     _directory.DeleteIfExists(outputInstallDir);
                     pendingInstallDir.MoveTo(outputInstallDir);
+                    Array.ForEach(pendingInstallDir.GetFiles(PendingInstallMarker), x => x.Delete());
                 }
             }
 

@@ -84,96 +84,106 @@ namespace SnagitCommonDotNet.Outputs
 
 			OutputResultInfo result = new OutputResultInfo();
 
-			switch (output.ThreadingMode)
+			try
 			{
-				case OutputThreadingMode.SameThread:
-					// Runs on the caller's thread, which is blocked until the output returns.
-					result = (output.TryOutput(new List<FileMetadata> { fileInfo }, this, _cancelTokenForOutput.Token)).FirstOrDefault();
-					break;
-
-				case OutputThreadingMode.NewThread:
-					// The output gets its own STA thread, which allows COM and UI work, and the
-					// caller waits on a pool task so the UI thread stays free.
-					var thread = new Thread(() =>
+				try
+				{
+					switch (output.ThreadingMode)
 					{
-						result = (output.TryOutput(new List<FileMetadata> { fileInfo }, this, _cancelTokenForOutput.Token)).FirstOrDefault();
-					});
+						case OutputThreadingMode.SameThread:
+							// Runs on the caller's thread, which is blocked until the output returns.
+							result = (output.TryOutput(new List<FileMetadata> { fileInfo }, this, _cancelTokenForOutput.Token)).FirstOrDefault();
+							break;
 
-					thread.SetApartmentState(ApartmentState.STA);
-					thread.Start();
+						case OutputThreadingMode.NewThread:
+							// The output gets its own STA thread, which allows COM and UI work, and the
+							// caller waits on a pool task so the UI thread stays free.
+							var thread = new Thread(() =>
+							{
+								result = (output.TryOutput(new List<FileMetadata> { fileInfo }, this, _cancelTokenForOutput.Token)).FirstOrDefault();
+							});
 
-					await Task.Factory.StartNew(() => thread.Join());
-					break;
+							thread.SetApartmentState(ApartmentState.STA);
+							thread.Start();
 
-				case OutputThreadingMode.AsyncCall:
-					result = (await output.TryOutputAsync(new List<FileMetadata> { fileInfo }, this, _cancelTokenForOutput.Token))
-						.FirstOrDefault();
-					break;
+							await Task.Factory.StartNew(() => thread.Join());
+							break;
 
-				// An unknown mode leaves the default result, so nothing is reported but cleanup
-				// still runs.
-				default:
-					break;
+						case OutputThreadingMode.AsyncCall:
+							result = (await output.TryOutputAsync(new List<FileMetadata> { fileInfo }, this, _cancelTokenForOutput.Token))
+								.FirstOrDefault();
+							break;
+
+						// An unknown mode leaves the default result, so nothing is reported but cleanup
+						// still runs.
+						default:
+							break;
+					}
+				}
+				finally
+				{
+					// The lock matches ForceCleanupAfterOutput, which an output may call from its own
+					// thread; the flag resets after every share, so it never reaches a later one.
+					lock (_forceFileCleanupLock)
+					{
+						// Clean up local file after intial output action
+						if ((docInfo.ShouldCleanupFile || _forceFileCleanup) && File.Exists(docInfo.FilePath))
+						{
+							FileUtils.FileDeleteIgnoreError(docInfo.FilePath);
+						}
+						_forceFileCleanup = false;
+					}
+				}
+
+				// Handle OutputResult
+				if (result.Result == OutputResult.Success)
+				{
+					if (result.ClipboardData != null)
+					{
+						// Copies the data so it stays on the clipboard after exit, retrying because
+						// another process may hold the clipboard.
+						System.Windows.Forms.Clipboard.SetDataObject(result.ClipboardData, copy: true, retryTimes: 2, retryDelay: 200);
+					}
+
+					if (!string.IsNullOrEmpty(result.OutputLocation))
+					{
+						_shareHistory.AddShareEvent(
+							documentName: docInfo.DocumentName,
+							destinationName: output.Name,
+							destinationLink: result.OutputLocation,
+							documentHBitmap: docInfo.ThumbnailHandle);
+					}
+
+					if (!string.IsNullOrEmpty(result.Message))
+					{
+						_toaster.ShowToaster(
+							title: output.Name,
+							body: result.Message,
+							icon: icon,
+							clipboardStr: result.OutputLocation,
+							viewOutputAction: result.OpenOutputDestinationAction);
+					}
+				}
+				else if (result.Result == OutputResult.Failure)
+				{
+					if (!string.IsNullOrEmpty(result.Message))
+					{
+						MessageBox.Show(result.Message, Resources.IDS_ERROR_TITLE);
+					}
+				}
 			}
-
-			// The lock matches ForceCleanupAfterOutput, which an output may call from its own
-			// thread; the flag resets only when a file is actually deleted.
-			lock (_forceFileCleanupLock)
+			finally
 			{
-				// Clean up local file after intial output action
-				if ((docInfo.ShouldCleanupFile || _forceFileCleanup) && File.Exists(docInfo.FilePath))
+				// Cleanup thumbnail
+				if (docInfo.ThumbnailHandle != IntPtr.Zero)
 				{
-					FileUtils.FileDeleteIgnoreError(docInfo.FilePath);
-					_forceFileCleanup = false;
+					// The thumbnail GDI handle is owned here and freed after history has used it,
+					// whatever the result.
+					GDI32.DeleteObject(docInfo.ThumbnailHandle);
 				}
+
+				FinishOutputProgress();
 			}
-
-			// Handle OutputResult
-			if (result.Result == OutputResult.Success)
-			{
-				if (result.ClipboardData != null)
-				{
-					// Copies the data so it stays on the clipboard after exit, retrying because
-					// another process may hold the clipboard.
-					System.Windows.Forms.Clipboard.SetDataObject(result.ClipboardData, copy: true, retryTimes: 2, retryDelay: 200);
-				}
-
-				if (!string.IsNullOrEmpty(result.OutputLocation))
-				{
-					_shareHistory.AddShareEvent(
-						documentName: docInfo.DocumentName,
-						destinationName: output.Name,
-						destinationLink: result.OutputLocation,
-						documentHBitmap: docInfo.ThumbnailHandle);
-				}
-
-				if (!string.IsNullOrEmpty(result.Message))
-				{
-					_toaster.ShowToaster(
-						title: output.Name,
-						body: result.Message,
-						icon: icon,
-						clipboardStr: result.OutputLocation,
-						viewOutputAction: result.OpenOutputDestinationAction);
-				}
-			}
-			else if (result.Result == OutputResult.Failure)
-			{
-				if (!string.IsNullOrEmpty(result.Message))
-				{
-					MessageBox.Show(result.Message, Resources.IDS_ERROR_TITLE);
-				}
-			}
-
-			// Cleanup thumbnail
-			if (docInfo.ThumbnailHandle != IntPtr.Zero)
-			{
-				// The thumbnail GDI handle is owned here and freed after history has used it,
-				// whatever the result.
-				GDI32.DeleteObject(docInfo.ThumbnailHandle);
-			}
-
-			FinishOutputProgress();
 		}
 
 		/// <summary>

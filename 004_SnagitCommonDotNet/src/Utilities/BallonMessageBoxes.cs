@@ -133,8 +133,13 @@ namespace SnagitCommonDotNet.Utilities
             {
                 // Converts the GDI icon to a WPF ImageSource for the 32x32 Image in the template.
                 // A null icon leaves Image unset.
-                ViewModel.Image = Imaging.CreateBitmapSourceFromHBitmap(icon.ToBitmap().GetHbitmap(), IntPtr.Zero,
-                    Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                using (var bitmap = icon.ToBitmap())
+                {
+                    var hBitmap = bitmap.GetHbitmap();
+                    ViewModel.Image = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero,
+                        Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                    NativeMethods.DeleteObject(hBitmap);
+                }
             }
         }
 
@@ -225,8 +230,8 @@ namespace SnagitCommonDotNet.Utilities
     }
 
     /// <summary>
-    /// Enter selects the No button because it is the default, and Escape maps to the Yes button
-    /// because IsCancel is true; a caller can only tell Yes from No by the DialogResult.
+    /// Enter and Escape both select the No button, because it is the default and the cancel
+    /// button; a caller can only tell Yes from No by the DialogResult.
     /// </summary>
     public class DeleteConfirmationMessageBox : CustomMessageBox
     {
@@ -236,7 +241,7 @@ namespace SnagitCommonDotNet.Utilities
             ViewModel.Buttons.Add(new ButtonVm
             {
                 Text = SnagitCommonDotNetRes.Resources.DeleteFileDialogYes,
-                IsCancel = true,
+                IsCancel = false,
                 IsDefault = false,
                 ClickedCommand = new RelayCommand(() =>
                 {
@@ -248,7 +253,7 @@ namespace SnagitCommonDotNet.Utilities
             ViewModel.Buttons.Add(new ButtonVm
             {
                 Text = SnagitCommonDotNetRes.Resources.DeleteFileDialogNo,
-                IsCancel = false,
+                IsCancel = true,
                 IsDefault = true,
                 ClickedCommand = new RelayCommand(() =>
                 {

@@ -14,6 +14,9 @@ namespace SnagitCommonDotNet.Utilities
 		[DllImport("user32.dll", SetLastError = true)]
 		internal static extern bool DestroyIcon(IntPtr hIcon);
 
+		[DllImport("gdi32.dll")]
+		internal static extern bool DeleteObject(IntPtr hObject);
+
 		[DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
 		internal static extern int LCIDToLocaleName(uint locale, StringBuilder lpName, int cchName, uint dwFlags);
 

@@ -17,8 +17,11 @@ namespace SnagitCommonDotNet.Outputs.Utilities
                 var iconLocation = GetIconLocationForOutput(output.Id);
                 if (File.Exists(iconLocation))
                 {
-                    return Imaging.CreateBitmapSourceFromHIcon(Icon.ExtractAssociatedIcon(iconLocation).Handle,
-                        new System.Windows.Int32Rect(), BitmapSizeOptions.FromEmptyOptions());
+                    using (var icon = Icon.ExtractAssociatedIcon(iconLocation))
+                    {
+                        return Imaging.CreateBitmapSourceFromHIcon(icon.Handle,
+                            new System.Windows.Int32Rect(), BitmapSizeOptions.FromEmptyOptions());
+                    }
                 }
             }
             return null;

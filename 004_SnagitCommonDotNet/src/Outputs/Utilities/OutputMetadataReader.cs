@@ -57,7 +57,7 @@ namespace SnagitCommonDotNet.Outputs.Utilities
             // For each dll located in the package, if it extends the output base class then that is the main dll
             foreach (string dll in _dlls)
             {
-                var module = AssemblyDefinition.ReadAssembly(dll)?.MainModule;
+                var module = AssemblyDefinition.ReadAssembly(dll, new ReaderParameters { InMemory = true })?.MainModule;
                 if (module != null)
                 {
                     var customTypes = module.GetTypes();
@@ -76,7 +76,7 @@ namespace SnagitCommonDotNet.Outputs.Utilities
         private static string GetAttributeConstructorParameterIfExists(string filePath, Type attributeType,
             int parameterConstructorIdx)
         {
-            var module = AssemblyDefinition.ReadAssembly(filePath)?.MainModule;
+            var module = AssemblyDefinition.ReadAssembly(filePath, new ReaderParameters { InMemory = true })?.MainModule;
             if (module != null)
             {
                 var customTypes = module.GetTypes();
