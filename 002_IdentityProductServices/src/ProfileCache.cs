@@ -71,10 +71,10 @@ namespace Identity.Product.Services
             if (string.IsNullOrEmpty(filename))
                 return false;
 
-            // Dots in the prefix are escaped so they match only a literal '.'. The version must
-            // have exactly four numeric parts, e.g. "DOMAIN.user.12.0.1.5" gives 12.0.1.5.
+            // The prefix is escaped so each of its characters, dots included, matches only itself.
+            // The version must have exactly four numeric parts, e.g. "DOMAIN.user.12.0.1.5" gives 12.0.1.5.
             var regex = new Regex("^"
-                                + GetCacheFilenamePrefix().Replace(".", "\\.")
+                                + Regex.Escape(GetCacheFilenamePrefix())
                                 + @"(?<ver>\d+(\.\d+){3})$");
             var matches = regex.Matches(filename);
 

@@ -85,12 +85,16 @@ namespace Tests.IdentityProductServices
                     IsActivated = true,
                     Token = new OriginalToken { AccessToken = "old-access", RefreshToken = "old-refresh", CreationTime = DateTime.Now, ExpiresIn = 3600 },
                 };
-                using (var xml = new MemoryStream())
+                void WriteLegacy()
                 {
-                    new XmlSerializer(typeof(OriginalUserProfile)).Serialize(xml, original);
-                    using (var encrypted = Crypto.Encrypt(xml))
-                        File.WriteAllBytes(legacy, encrypted.ToArray());
+                    using (var xml = new MemoryStream())
+                    {
+                        new XmlSerializer(typeof(OriginalUserProfile)).Serialize(xml, original);
+                        using (var encrypted = Crypto.Encrypt(xml))
+                            File.WriteAllBytes(legacy, encrypted.ToArray());
+                    }
                 }
+                WriteLegacy();
                 ProfileCache.WriteAs(SignedInProfile(), unreleased);
 
                 var profile = new UserProfile();
@@ -101,6 +105,14 @@ namespace Tests.IdentityProductServices
                 Assert.Equal("old-refresh", profile.Token.RefreshToken);
                 Assert.True(profile.Token.IsActivated);
                 Assert.True(profile.HasAccount);
+
+                // An old cache without a token still migrates the rest.
+                original.Token = null;
+                WriteLegacy();
+                var withoutToken = new UserProfile();
+                ProfileCache.RestoreFrom(withoutToken, Path.Combine(known, "missing"), "Snagit 2024", true);
+                Assert.Equal("legacy-id", withoutToken.Token.ObsaDexId);
+                Assert.True(withoutToken.HasAccount);
                 Assert.Throws<NotImplementedException>(() => ProfileCache.RestoreFrom(new UserProfile(), Path.Combine(_folder, "missing"), "Snagit", true));
             }
             finally

@@ -785,7 +785,7 @@ namespace Identity.Product.Services.Impl
                     validKeys.Add(key); // Key unlocks my version, user may use this key.
                 }
                 // Cache unsupported version key
-                else if (invalidKey == null || invalidKey.KeyVersion > key.KeyVersion)
+                else if (invalidKey == null || invalidKey.KeyVersion < key.KeyVersion)
                 {
                     invalidKey = key; // Key that doesn't unlock my version
                 }
@@ -1078,12 +1078,11 @@ namespace Identity.Product.Services.Impl
         private void PostponeOnSuccessfulSignIn()
         {
             // The wait runs on a pool thread so the caller is not blocked; the event is created
-            // inside it, so a KeyFound or KeyNotFound that runs before the event exists does not
-            // release it.
+            // before it, so a KeyFound or KeyNotFound that runs before the wait still releases it.
+            var expiredTrialResolvedEvent = _expiredTrialResolvedEvent = new AutoResetEvent(false);
             Task.Run(() =>
             {
-                _expiredTrialResolvedEvent = new AutoResetEvent(false);
-                _expiredTrialResolvedEvent.WaitOne();
+                expiredTrialResolvedEvent.WaitOne();
                 // if key was found to unlock, or user quit next dialog
                 if (_profile.IsSignedIn && !TrialExpired())
                 {

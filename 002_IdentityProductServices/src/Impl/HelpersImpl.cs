@@ -25,7 +25,7 @@ namespace Identity.Product.Services.Impl
 
             try
             {
-                XmlSerializer oXmlSerializer = XmlSerializer.FromTypes(new[] { typeof(UserProfile) })[0];
+                XmlSerializer oXmlSerializer = new XmlSerializer(typeof(UserProfile));
                 XmlSerializerNamespaces oXmlSerializerNamespaces = new XmlSerializerNamespaces();
                 // An empty prefix and namespace stop the default xsi and xsd declarations from
                 // being written.
@@ -95,7 +95,7 @@ namespace Identity.Product.Services.Impl
                         localStream.CopyTo(remoteStream);
                         remoteStream.Position = 0;
 
-                        XmlSerializer oXmlSerializer = XmlSerializer.FromTypes(new[] { typeof(T) })[0];
+                        XmlSerializer oXmlSerializer = new XmlSerializer(typeof(T));
                         using (XmlTextReader oXmlTextReader = new XmlTextReader(Crypto.Decrypt(remoteStream)))
                         {
                             // DTDs are prohibited and external resolution is off, so the cache

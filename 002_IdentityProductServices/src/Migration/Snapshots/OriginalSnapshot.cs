@@ -36,13 +36,17 @@ namespace Identity.Product.Services.Migration.Snapshots
             profile.User.ProfileName = cachedData.ProfileName;
             profile.User.ProfilePictureUrl = cachedData.ProfilePictureUrl;
 
-            // A cache file with no Token element deserializes Token as null and this line throws.
-            profile.Token.AccessToken = cachedData.Token.AccessToken;
-            profile.Token.RefreshToken = cachedData.Token.RefreshToken;
-            profile.Token.CreationTime = cachedData.Token.CreationTime;
-            profile.Token.ExpiresIn = cachedData.Token.ExpiresIn;
-            profile.Token.Scope = cachedData.Token.Scope;
-            profile.Token.TokenType = cachedData.Token.TokenType;
+            // A cache file with no Token element deserializes Token as null; the profile's token
+            // is then left as it is.
+            if (cachedData.Token != null)
+            {
+                profile.Token.AccessToken = cachedData.Token.AccessToken;
+                profile.Token.RefreshToken = cachedData.Token.RefreshToken;
+                profile.Token.CreationTime = cachedData.Token.CreationTime;
+                profile.Token.ExpiresIn = cachedData.Token.ExpiresIn;
+                profile.Token.Scope = cachedData.Token.Scope;
+                profile.Token.TokenType = cachedData.Token.TokenType;
+            }
 
             // The old layout kept TechSmithId and IsActivated at the root; the current model keeps
             // them on Token.
