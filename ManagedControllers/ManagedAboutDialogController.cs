@@ -10,11 +10,11 @@ public partial class ManagedAboutDialogController : ManagedAboutDialogController
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose(bool A_0) 
+    protected virtual void Dispose(bool disposing) 
     {
     #region HandleDisposeFast
 
-        if(A_0)
+        if(disposing)
         {
             ReleaseNativeController();
         }

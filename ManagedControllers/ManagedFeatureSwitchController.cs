@@ -18,12 +18,12 @@ public partial class ManagedFeatureSwitchController : ManagedFeatureSwitchContro
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose(bool A_0) 
+    protected virtual void Dispose(bool disposing) 
     {
     #region HandleDisposeFast
 
-        // Both branches call ReleaseNativeController, so true and false for A_0 behave alike.
-        if(A_0)
+        // Both branches call ReleaseNativeController, so true and false for disposing behave alike.
+        if(disposing)
         {
             ReleaseNativeController();
         }

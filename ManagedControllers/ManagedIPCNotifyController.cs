@@ -18,12 +18,12 @@ public partial class ManagedIPCNotifyController : ManagedIPCNotifyControllerBase
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose(bool A_0) 
+    protected virtual void Dispose(bool disposing) 
     {
     #region HandleDisposeFast
 
-        // A_0 does not change the outcome: the native interface is released on either path.
-        if(A_0)
+        // disposing does not change the outcome: the native interface is released on either path.
+        if(disposing)
         {
             ReleaseNativeController();
         }

@@ -23,11 +23,11 @@ public partial class ManagedIdentityController : ManagedIdentityControllerBase, 
     /// this method.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose(bool A_0) 
+    protected virtual void Dispose(bool disposing) 
     {
     #region HandleDisposeFast
 
-        if(A_0)
+        if(disposing)
         {
             ReleaseNativeController();
         }

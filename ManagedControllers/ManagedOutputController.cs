@@ -18,12 +18,12 @@ public partial class ManagedOutputController : ManagedOutputControllerBase, Syst
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose(bool A_0) 
+    protected virtual void Dispose(bool disposing) 
     {
     #region HandleDisposeFast
 
-        // Same release call for true and false, so the result does not depend on A_0.
-        if(A_0)
+        // Same release call for true and false, so the result does not depend on disposing.
+        if(disposing)
         {
             ReleaseNativeController();
         }

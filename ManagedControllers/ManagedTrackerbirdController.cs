@@ -18,12 +18,12 @@ public partial class ManagedTrackerbirdController : ManagedTrackerbirdController
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose(bool A_0) 
+    protected virtual void Dispose(bool disposing) 
     {
     #region HandleDisposeFast
 
-        // A_0 is true from Dispose(). Either way the native interface is released.
-        if(A_0)
+        // disposing is true from Dispose(). Either way the native interface is released.
+        if(disposing)
         {
             ReleaseNativeController();
         }

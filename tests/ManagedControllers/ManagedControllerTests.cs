@@ -83,13 +83,13 @@ namespace Tests.ManagedControllers
                 Assert.Equal(LicenseType.LicenseAcademic, controller.GetLicenseType());
 
                 ITrackerbirdController trackerbird = tracker.Wrap(new ManagedTrackerbirdController(tracker.As<GeneratedClasses.ITrackerbirdController>()));
-                trackerbird.TrackEventUnderGroup((TrackerGroup)2, (TrackerEvent)5);
-                trackerbird.TrackEventUnderGroupNum((TrackerGroup)1, (TrackerEvent)3, 2.5);
+                trackerbird.TrackEventUnderGroup(TrackerGroup.Video, TrackerEvent.ThemeExportedToolTheme);
+                trackerbird.TrackEventUnderGroupNum(TrackerGroup.Editor, TrackerEvent.ThemeSwitchedToolTheme, 2.5);
                 Assert.Equal("reach out", trackerbird.GetNextManualReachOutMessage());
                 trackerbird.ForceDataSync();
 
                 IIPCNotifyController notifier = ipc.Wrap(new ManagedIPCNotifyController(ipc.As<GeneratedClasses.IIPCNotifyController>()));
-                notifier.SendIPCNotify((IPCNotifyProcess)1, (IPCNotifyWhich)7, "data", true);
+                notifier.SendIPCNotify(IPCNotifyProcess.processSnagItEditor, (IPCNotifyWhich)7, "data", true);
 
                 Assert.Equal(new[] { "support 42", "credits 43", "privacy", "build 44", "track 2 5", "track 1 3 2.5", "sync", "notify 1 7 data 1 0" }, _calls);
             }
