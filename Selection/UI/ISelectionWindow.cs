@@ -13,7 +13,7 @@ namespace Selection.UI
         
         Rect ScreenToWindow(Rect rectScreen);
         Point ScreenToWindow(Point ptScreen);
-        Size ScreenToWindow(Size ptScreen);
+        Size ScreenToWindow(Size sizeScreen);
         Rect WindowToScreen(Rect rectWindow);
         Point WindowToScreen(Point ptWindow);
         Size WindowToScreen(Size sizeWindow);

@@ -91,7 +91,7 @@ namespace Selection.UI
 
         public Point ScreenToWindow(Point ptScreen) => (Point)ScreenToWindow(ptScreen - _screenOrigin);
 
-        public Size ScreenToWindow(Size ptScreen) => new Size(ptScreen.Width / Scale.X, ptScreen.Height / Scale.Y);
+        public Size ScreenToWindow(Size sizeScreen) => new Size(sizeScreen.Width / Scale.X, sizeScreen.Height / Scale.Y);
 
         public Rect ScreenToWindow(Rect rectScreen) => rectScreen.IsEmpty ? rectScreen : new Rect(ScreenToWindow(rectScreen.Location), ScreenToWindow(rectScreen.Size));
 

@@ -43,14 +43,14 @@ namespace Tests.Selection
         public ISelectionWindow CreateSelectionWindow() => this;
         public Rect ScreenToWindow(Rect rectScreen) => rectScreen;
         public Point ScreenToWindow(Point ptScreen) => ptScreen;
-        public Size ScreenToWindow(Size ptScreen) => ptScreen;
+        public Size ScreenToWindow(Size sizeScreen) => sizeScreen;
         public Rect WindowToScreen(Rect rectWindow) => rectWindow;
         public Point WindowToScreen(Point ptWindow) => ptWindow;
         public Size WindowToScreen(Size sizeWindow) => sizeWindow;
 
         public double VirtualScreenWidth => 1920;
         public double VirtualScreenHeight => 1080;
-        public Rect GetScreenRectFromPoint(Point ptScreen) => new Rect(0, 0, 1920, 1080);
+        public Rect GetScreenRectFromPoint(Point ptScreen) => new Rect(0, 0, VirtualScreenWidth, VirtualScreenHeight);
 
         /// <summary>Runs the dispatcher, as the window's thread would, for the given time.</summary>
         public static void Pump(int milliseconds)
