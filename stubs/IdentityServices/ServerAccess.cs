@@ -1,8 +1,8 @@
-// Stand-ins for the identity services' servers, compiled into 002 (they name its types). The
-// sign-in service is not rebuilt: ObsaDexServer works in this process, exchanging the codes of its
-// sign-in page (SignInPage.cs) and the tokens it issued, in this run or an earlier one, and
-// answering with the local user's account. The licence-key service always refuses: it has no keys
-// and registers nothing.
+// Stand-ins for the identity services' servers, compiled into Identity.Product.Services (they name
+// its types). The sign-in service is not rebuilt: ObsaDexServer works in this process, exchanging
+// the codes of its sign-in page (SignInPage.cs) and the tokens it issued, in this run or an earlier
+// one, and answering with the local user's account. The licence-key service always refuses: it has
+// no keys and registers nothing.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
-// Stand-in for the sign-in service's web page, compiled into 002 with the service's stand-in. It
-// runs in this process on a loopback port of this machine and asks nothing: the person signed in
-// to this computer is signed in, and the browser is sent back with a one-time authorization code.
+// Stand-in for the sign-in service's web page, compiled into Identity.Product.Services with the
+// service's stand-in. It runs in this process on a loopback port of this machine and asks nothing:
+// the person signed in to this computer is signed in, and the browser is sent back with a one-time
+// authorization code.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
