@@ -28,10 +28,10 @@ namespace Identity.Product.Services.Impl
         {
             if (string.IsNullOrEmpty(input)) return string.Empty;
 
-            var decryptedBytest = ProtectedData.Unprotect(Convert.FromBase64String(input), EntropyBytes, DataProtectionScope.CurrentUser);
+            var decryptedBytes = ProtectedData.Unprotect(Convert.FromBase64String(input), EntropyBytes, DataProtectionScope.CurrentUser);
             // Halving the byte count assumes the UTF-16 layout written by Encrypt.
-            var result = new char[decryptedBytest.Length/sizeof (char)];
-            Buffer.BlockCopy(decryptedBytest, 0, result, 0, decryptedBytest.Length);
+            var result = new char[decryptedBytes.Length/sizeof (char)];
+            Buffer.BlockCopy(decryptedBytes, 0, result, 0, decryptedBytes.Length);
             return new string(result);
         }
 
