@@ -76,7 +76,7 @@ namespace Example
         {
             new ExampleAppUtils().EnsureApplication();
             var outputs = DependencyContainer.Resolve<IOutputManagerInterop>();
-            outputs.LoadBuiltInOutput("25234", "Clipboard", "Copies to the clipboard", ((Icon)SystemIcons.Application.Clone()).Handle, DocumentShareType.ImageShareType);
+            outputs.LoadBuiltInOutput(OutputIds.ClipboardId, "Clipboard", "Copies to the clipboard", ((Icon)SystemIcons.Application.Clone()).Handle, DocumentShareType.ImageShareType);
             outputs.LoadInstalledOutputs();
             DependencyContainer.Resolve<IAboutDialog>().ShowAboutDialog(DependencyContainer.Resolve<ParentHandleProvider>().Handle);
 

@@ -72,25 +72,25 @@ namespace SnagitCommonDotNet.Outputs
 		private static readonly List<string> DefaultOutputOrder = new List<string>
 		{
 			// Built-in Outputs
-			"25235", // Printer
-			"25231", // Email
-			"25232", // Save
-			"25233", // Program
-			"25234", // Clipboard
-			"25239", // SnagDrag
+			OutputIds.FileId,
+			OutputIds.EmailId,
+			OutputIds.FtpId,
+			OutputIds.ProgramId,
+			OutputIds.ClipboardId,
+			OutputIds.PrintId,
 			//SendTo handled seperately
 
 			// First party outputs (C++ + .Net)
-			"{0BBFE402-CCA1-4f64-9322-13B66D841049}", // Youtube
-			"{25D005BF-FE63-4cce-AA25-CE952B1D9381}", // Facebook
-			"{54050FBB-F2AE-404b-8BFD-7EE3EC784A52}", // SnagIt.org
-			"{7E230376-4C82-4539-A828-CE1BB88A8F9F}", // WebEx
-			"{672CDBDB-0270-4eb9-83EC-216377522D21}", // Screencast.com
-			"{293600C7-E7B6-4f06-9329-D8522A33C7E8}", // Word
-			"{094AE5CB-62E5-4845-8ED6-617D9FE893DD}", // Camtasia
-			"{841BFDCA-6A9A-4EBC-BC7E-194AA5DCE428}", // Powerpoint
-			"{94330D48-EB33-49BB-87F1-AD8C0352C010}", // OneNote
-			"{F7CA46A9-ACA5-45A6-967E-03FF5A282D01}", // Excel
+			OutputIds.WordId,
+			OutputIds.PowerpointId,
+			OutputIds.ExcelId,
+			OutputIds.Onenote2013Id,
+			OutputIds.ScreencastId,
+			OutputIds.CamtasiaId,
+			OutputIds.RelayId,
+			OutputIds.YoutubeId,
+			OutputIds.GoogleDriveId,
+			OutputIds.DropboxId,
 		};
 
 		public void LoadBuiltInOutput(string id, string title, string description, IntPtr iconHandle, DocumentShareType shareTypes)
@@ -122,7 +122,7 @@ namespace SnagitCommonDotNet.Outputs
 				var outputInstallDir = new DirectoryInfo(_snagitPaths.OutputInstallDirectory);
 				var features = outputInstallDir
 					.GetDirectories()
-					.Where(dir => dir.Name != "PendingInstall");
+					.Where(dir => dir.Name != OutputInstaller.PendingInstallDirectoryName);
 
 				foreach (var dir in features)
 				{
@@ -195,11 +195,11 @@ namespace SnagitCommonDotNet.Outputs
 		private void ShowOutputOptions(string id)
 		{
 			//Prepare metadata and button configuration
-			if (id == "{672CDBDB-0270-4eb9-83EC-216377522D21}" && !_controller.PrepareScreencast())
+			if (id == OutputIds.ScreencastId && !_controller.PrepareScreencast())
 			{
 				return;
 			}
-			else if (id == "{094AE5CB-62E5-4845-8ED6-617D9FE893DD}" && !_controller.PrepareRelay())
+			else if (id == OutputIds.RelayId && !_controller.PrepareRelay())
 			{
 				return;
 			}
@@ -229,26 +229,26 @@ namespace SnagitCommonDotNet.Outputs
 		{
 			// Assumes the email and clipboard built-ins are loaded; otherwise the null access
 			// throws.
-			OutputViewModel emailOutputVm = GetOutputVmById("25231");
+			OutputViewModel emailOutputVm = GetOutputVmById(OutputIds.EmailId);
 			(emailOutputVm.Options as EmailOptionsViewModel).PasteAsHTML =
 				_registry.GetValue(BoolItem.EmailOutputOptionsUseHtml);
 			(emailOutputVm.Options as EmailOptionsViewModel).EmbedImagesInEmail =
 				_registry.GetValue(BoolItem.EmailOutputOptionEmbedImages);
 
-			OutputViewModel clipboardVm = GetOutputVmById("25234");
+			OutputViewModel clipboardVm = GetOutputVmById(OutputIds.ClipboardId);
 			(clipboardVm.Options as ClipboardOptionsViewModel).PreventClipboardTransparency =
 				_registry.GetValue(BoolItem.ClipboardOutputOptionPreventTransparency);
 		}
 
 		public void CommitRegistryOutputOptions()
 		{
-			OutputViewModel emailOutputVm = GetOutputVmById("25231");
+			OutputViewModel emailOutputVm = GetOutputVmById(OutputIds.EmailId);
 			_registry.SetValue(BoolItem.EmailOutputOptionsUseHtml,
 				(emailOutputVm.Options as EmailOptionsViewModel).PasteAsHTML);
 			_registry.SetValue(BoolItem.EmailOutputOptionEmbedImages,
 				(emailOutputVm.Options as EmailOptionsViewModel).EmbedImagesInEmail);
 
-			OutputViewModel clipboardVm = GetOutputVmById("25234");
+			OutputViewModel clipboardVm = GetOutputVmById(OutputIds.ClipboardId);
 			_registry.SetValue(BoolItem.ClipboardOutputOptionPreventTransparency,
 				(clipboardVm.Options as ClipboardOptionsViewModel).PreventClipboardTransparency);
 		}

@@ -63,13 +63,13 @@ namespace SnagitCommonDotNet.Outputs
 			this.ShareTypes = shareTypes;
 			switch (id)
 			{
-				case "25234": //clipboard
+				case OutputIds.ClipboardId:
 					this.Options = new ClipboardOptionsViewModel();
 					break;
-				case "25231": //email
+				case OutputIds.EmailId:
 					this.Options = new EmailOptionsViewModel();
 					break;
-				case "25233": //program
+				case OutputIds.ProgramId:
 					this.Options = new ProgramOutputOptionsViewModel();
 					break;
 				default:

@@ -65,11 +65,11 @@ namespace SnagitCommonDotNet.Outputs
 		{
 			// These two outputs need preparation first; if it fails the share stops before any
 			// progress state is touched.
-			if (output.Id == "{672CDBDB-0270-4eb9-83EC-216377522D21}" && !_controller.PrepareScreencast())
+			if (output.Id == OutputIds.ScreencastId && !_controller.PrepareScreencast())
 			{
 				return;
 			}
-			else if (output.Id == "{094AE5CB-62E5-4845-8ED6-617D9FE893DD}" && !_controller.PrepareRelay())
+			else if (output.Id == OutputIds.RelayId && !_controller.PrepareRelay())
 			{
 				return;
 			}

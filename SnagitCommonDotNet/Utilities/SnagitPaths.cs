@@ -25,7 +25,7 @@ namespace SnagitCommonDotNet.Utilities
             get
             {
                 // Gives 17, the folder one release below the current one.
-                var version = int.Parse("18") - 1;
+                var version = int.Parse(SnagitVersionConstants.CurrMajor) - 1;
                 return Path.Combine(OutputInstallRootDirectory, $"{version}");
             }
         }
@@ -35,7 +35,7 @@ namespace SnagitCommonDotNet.Utilities
             get
             {
                 // A non-empty registry value takes the place of the versioned default.
-                var defaultPath = Path.Combine(OutputInstallRootDirectory, "18");
+                var defaultPath = Path.Combine(OutputInstallRootDirectory, SnagitVersionConstants.CurrMajor);
                 var registryPath = RegistryConfig.GetValue(StringItem.AccessoryInstallPath);
                 if (!string.IsNullOrEmpty(registryPath))
                 {
@@ -54,13 +54,13 @@ namespace SnagitCommonDotNet.Utilities
                 // Shared machine-wide data folder, for example under ProgramData, with "Snagit 18"
                 // as its folder name.
                 return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-                    "ObsaDex", $"Snagit {"18"}", "DefaultOutputs");
+                    "ObsaDex", $"Snagit {SnagitVersionConstants.CurrMajor}", "DefaultOutputs");
             }
         }
 
         /// <summary>
         /// Holds a {0} placeholder that callers must format before using it as a path.
         /// </summary>
-        public string PresetsXmlFilePath => Path.Combine(AppDataLocalSnagitDirectory, "Presets{0}.xml");
+        public string PresetsXmlFilePath => Path.Combine(AppDataLocalSnagitDirectory, Constants.PresetsXmlFileName);
     }
 }

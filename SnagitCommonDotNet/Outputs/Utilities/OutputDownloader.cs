@@ -37,7 +37,7 @@ namespace SnagitCommonDotNet.Outputs.Utilities
                     var packageBytes = await client.GetByteArrayAsync(url);
                     var file = System.IO.Path.GetTempFileName();
                     System.IO.File.WriteAllBytes(file, packageBytes);
-                    var newFilename = System.IO.Path.ChangeExtension(file, ".tscplugin");
+                    var newFilename = System.IO.Path.ChangeExtension(file, OutputInstaller.PackageExtension);
                     System.IO.File.Move(file, newFilename);
                     return newFilename;
                 }
