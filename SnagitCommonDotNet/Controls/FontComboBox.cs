@@ -83,18 +83,18 @@ namespace SnagitCommonDotNet.Controls
 
             // Use binding to control the visibility of "Recent Fonts" by binding to the number
             // of available items in the recent font list
-            Binding b = new Binding("Count");
+            Binding visibilityBinding = new Binding("Count");
             // Binding to Count lets the header appear or disappear as fonts are added to the
             // recent list.
-            b.Source = FontUtils.RecentFontFamilies;
-            b.Converter = new RecentFontVisibilityConverter();
-            BindingOperations.SetBinding(titleTopFonts, UIElement.VisibilityProperty, b);
+            visibilityBinding.Source = FontUtils.RecentFontFamilies;
+            visibilityBinding.Converter = new RecentFontVisibilityConverter();
+            BindingOperations.SetBinding(titleTopFonts, UIElement.VisibilityProperty, visibilityBinding);
 
             // Build our top hits
             var collectionContainerRecent = new CollectionContainer();
-            Binding b2 = new Binding(".");
-            b2.Source = FontUtils.RecentFontFamilies;
-            BindingOperations.SetBinding(collectionContainerRecent, CollectionContainer.CollectionProperty, b2);
+            Binding recentFontsBinding = new Binding(".");
+            recentFontsBinding.Source = FontUtils.RecentFontFamilies;
+            BindingOperations.SetBinding(collectionContainerRecent, CollectionContainer.CollectionProperty, recentFontsBinding);
 
             // Build our second item
             var titleAllFonts = new ComboBoxItem();
@@ -103,9 +103,9 @@ namespace SnagitCommonDotNet.Controls
 
             // Build our all fonts list
             var collectionContainerAll = new CollectionContainer();
-            Binding b3 = new Binding(".");
-            b3.Source = FontUtils.AvailableFontFamilies;
-            BindingOperations.SetBinding(collectionContainerAll, CollectionContainer.CollectionProperty, b3);
+            Binding allFontsBinding = new Binding(".");
+            allFontsBinding.Source = FontUtils.AvailableFontFamilies;
+            BindingOperations.SetBinding(collectionContainerAll, CollectionContainer.CollectionProperty, allFontsBinding);
 
             // This order defines item indices: header, recent fonts, header, all fonts. A font in
             // both lists has two indices, and IndexOf finds the recent entry first.

@@ -135,13 +135,13 @@ namespace SnagitCommonDotNet.Utilities
             // Buffer capacity given to GetKeyNameTextW; the same value must be passed as the size
             // so the native call never writes past the buffer.
             const int size = 260;
-            var sb2 = new StringBuilder(size);
+            var keyName = new StringBuilder(size);
 
             // Keys mapped to null, such as letters and digits, fall through to the keyboard
             // layout's own key name.
             if (Whitelist.Shortcuts.ContainsKey(key) && !string.IsNullOrEmpty(Whitelist.Shortcuts[key]))
             {
-                sb2.Append(Whitelist.Shortcuts[key]);
+                keyName.Append(Whitelist.Shortcuts[key]);
             }
             else
             {
@@ -149,17 +149,17 @@ namespace SnagitCommonDotNet.Utilities
                 // GetKeyNameTextW expects the scan code in bits 16 to 23 of an lParam-style value;
                 // scan code 0x1E becomes 0x1E0000.
                 var lParamValue = keyScanCode << 16;
-                var result = User32.GetKeyNameTextW(lParamValue, sb2, size);
+                var result = User32.GetKeyNameTextW(lParamValue, keyName, size);
 
                 // A result of zero means no name was produced; the enum name, such as "F13", is
                 // used instead so the token is never empty.
                 if (result == 0)
                 {
-                    sb2.Clear();
-                    sb2.Append(key.ToString());
+                    keyName.Clear();
+                    keyName.Append(key.ToString());
                 }
             }
-            sb.AddToken(sb2.ToString());
+            sb.AddToken(keyName.ToString());
         }
 
         internal static void AddModifier(this StringBuilder sb, ModifierKeys modifierKey)

@@ -18,8 +18,7 @@ namespace SnagitCommonDotNet.Outputs.Utilities
             {
                 try
                 {
-                    var outputManifest = await client.GetStringAsync(url);
-                    return outputManifest;
+                    return await client.GetStringAsync(url);
                 }
                 catch (HttpRequestException)
                 {
