@@ -78,7 +78,7 @@ namespace Selection
                     // This delegate is created per call and used only for the duration of the
                     // synchronous EnumChildWindows call.
                     var evalWindowProc = new User32.EnumWindowsProc(EvalWindow);
-                    User32.EnumChildWindows(hWnd, evalWindowProc, (IntPtr)depth + 1);
+                    User32.EnumChildWindows(hWnd, evalWindowProc, depth + 1);
                     _parentRects.Pop();
                 }
 
